@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// No behaviour of its own; everything comes from Gizmo.
+/// </summary>
+public class GizmoAuraOrbiterMaster : Gizmo
+{
+	
+}

@@ -1,0 +1,34 @@
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+using TMPro;
+using ES2Internal;
+using Object = UnityEngine.Object;
+
+public class Layout_SystemInfo : Layout {
+	public EpicButton btnClose;
+	public TextMeshProUGUI textDetails;
+	
+	protected override void Awake()
+    {
+        base.Awake();
+        
+        btnClose.onClick += ClickClose;
+    }
+
+    public override void SetupLayoutParams(LayoutParams layoutParams)
+    {
+        base.SetupLayoutParams(layoutParams);
+            
+        // Throws if given params of another type.
+        Layout_SystemInfo_Params parameters = (Layout_SystemInfo_Params)layoutParams;
+
+        textDetails.text = parameters.details;
+    }
+
+    private void ClickClose(EpicButton btn)
+    {
+        // Closing goes through NotificationUIManager with the pressed button.
+        NotificationUIManager.instance.ClickClose(btn);
+    }
+}

@@ -1,0 +1,111 @@
+using UnityEngine;
+
+/// <summary>
+/// Keeps a row of status icons above its enemy and rebuilds that row on request.
+/// </summary>
+public class StatusEffectBar : MonoBehaviour
+{
+    public GameObject statusEffectIconLoader;
+
+    private GameObject _owner;
+    private Enemy _enemy;
+    private float _xOffset;
+
+    protected virtual void Update()
+    {
+        // Nothing to follow until Init is called; Reset clears the owner again.
+        if (_owner == null)
+        {
+            return;
+        }
+
+        var localPosition = transform.localPosition;
+
+        // Center and upper-right spawners shift the bar sideways by 0.6 in opposite directions;
+        // other spawners leave it centered.
+        if (_enemy.spawner == MapManager.Spawner.Center)
+        {
+            _xOffset = -0.6f;
+        }
+        else if (_enemy.spawner == MapManager.Spawner.UpperRight)
+        {
+            _xOffset = 0.6f;
+        }
+        else
+        {
+            _xOffset = 0f;
+        }
+
+        localPosition.x = _owner.transform.localPosition.x + _xOffset;
+        localPosition.y = _owner.transform.localPosition.y + (1.7f);
+
+        transform.localPosition = localPosition;
+    }
+
+    /// <summary>
+    /// Reset first so icons from a previous owner do not carry over when a bar is reused.
+    /// </summary>
+    public void Init(GameObject owner)
+    {
+        Reset();
+
+        _owner = owner;
+        _enemy = owner.GetComponent<Enemy>();
+    }
+
+    public void DrawIcons()
+    {
+        // Rebuilds from scratch, so each call leaves only the current effects.
+        EpicUtils.DestroyAllChildren(gameObject);
+
+        var totalIcons = _enemy.currentStatusEffects.Count;
+        if (totalIcons == 0)
+        {
+            return;
+        }
+
+        float stepLeft = 0;
+
+        const float stepOver = 1.0f;
+        // Centers the row: 4 icons start at -1.5 (-1.5, -0.5, 0.5, 1.5); 3 icons start at -1 (-1,
+        // 0, 1).
+        var isEven = _enemy.currentStatusEffects.Count % 2 == 0;
+
+        if (isEven)
+        {
+            stepLeft = -stepOver * (Mathf.FloorToInt( totalIcons / 2f) - 0.5f );
+        }
+        else
+        {
+            stepLeft = -stepOver * Mathf.FloorToInt(totalIcons / 2f);
+        }
+
+        var u = 0;
+        foreach (var status in _enemy.currentStatusEffects)
+        {
+            var icon = StatusEffectManager.instance.GetIconById(status);
+            // Skipped icons do not advance u, so the row closes up but is then off center.
+            if (icon == null)
+            {
+                continue;
+            }
+
+            var iconObj = Instantiate(statusEffectIconLoader);
+
+            iconObj.GetComponent<SpriteRenderer>().sprite = icon;
+            iconObj.transform.SetParent(gameObject.transform);
+            iconObj.transform.localScale = Vector3.one;
+
+            iconObj.transform.localPosition = new Vector3(stepLeft + u * stepOver, 0, 0);
+
+            ++u;
+        }
+    }
+
+    public void Reset()
+    {
+        _owner = null;
+        _enemy = null;
+        EpicUtils.DestroyAllChildren(gameObject);
+    }
+}
