@@ -47,7 +47,7 @@ public class AreaManager : MonoBehaviour
 		EnemyManager.instance.CreateEnemyPool(EnemyManager.EnemyType.Health, 1);
 
 		// If not on easy mode, also pool possible bombs/tracking missiles
-		if (GameManager.instance.currentDifficulty != GameManager.Difficulty.Normal)
+		if (GameManager.instance.currentDifficulty != Constants.Difficulty.Normal)
 		{
 			// Bombs, tracking missiles and upgrade effects are only pooled on non-Normal
 			// difficulty. Normal never gets them.
@@ -65,7 +65,7 @@ public class AreaManager : MonoBehaviour
 		ParticleManager.instance.CreateParticlePool(ParticleManager.ParticleType.PowerReady, 1);
 
 		// Insane mode
-		if (GameManager.instance.currentDifficulty != GameManager.Difficulty.Normal)
+		if (GameManager.instance.currentDifficulty != Constants.Difficulty.Normal)
 		{
 			// This check matches the one in LoadStandardAssets, so both follow the same difficulty
 			// rule.

@@ -157,7 +157,7 @@ public abstract class Beast : MonoBehaviour {
 	private float _knockback = 2f;
 	private float _hitInvincibilityTime = 0.5f;
 
-	public bool isMissPreventActive { get { return true; } set { _isMissPreventActive = value; } }
+	public bool isMissPreventActive { get { return _isMissPreventActive; } set { _isMissPreventActive = value; } }
 	public bool isSouthPaw {
 		get { return _isSouthPaw; }
 		protected set {
@@ -198,7 +198,7 @@ public abstract class Beast : MonoBehaviour {
 		}
 	}
 	public float startingDamage {
-		get { return 1000f; }
+		get { return _startingDamage; }
 		protected set { _startingDamage = value; }
 	}
 	public float damage {
@@ -211,14 +211,15 @@ public abstract class Beast : MonoBehaviour {
 	}
 	public float powerDuration { get; protected set; }
 	public float critChance {
-		get { return 1000; }
+		// A whole-number percentage: the base plus the strength serum's crit while it is active.
+		get { return Base_Critical_Chance + _strengthSerumCrit; }
 	}
 	public float critPower {
 		// Never below 1. Base 2 with IncreaseCritPower of 0.5 gives 2.5.
 		get { return Mathf.Max(1f, Base_Critical_Power + GetTotalMutationValue(Mutation.BehaviorType.IncreaseCritPower)); }
 	}
 	public float powerCooldown {
-		get { return 1f; }
+		get { return _powerCooldown; }
 		protected set { _powerCooldown = value; }
 	}
 	public float knockback {
@@ -389,7 +390,7 @@ public abstract class Beast : MonoBehaviour {
 		get { return _health > 0; }
 	}
 	public bool isSerumStrengthActive {
-		get { return true; }
+		get { return _isSerumStrengthActive; }
 		set {
 			_isSerumStrengthActive = value;
 			_strengthSerumDamage = value ? 60f : 0f;
@@ -403,7 +404,7 @@ public abstract class Beast : MonoBehaviour {
 		return critClip;
 	}
 	public bool isShielded {
-		get { return true; }
+		get { return _isShielded; }
 		set { _isShielded = value; }
 	}
 	public BeastData beastData {

@@ -80,7 +80,7 @@ public class BeastCarnaxJr : Beast
 
 		GameObject beastWeapon = GizmoManager.instance.CreateGizmo(GizmoManager.GizmoType.CarnaxJrBeam);
 		Vector2 localPosition = MapManager.instance.GetSpawnLocalPosition(currentlyFacingSpawner);
-		MapManager.instance.ParentObjectToLoader(beastWeapon, MapManager.MapLoader.Highest, localPosition);
+		MapManager.instance.ParentObjectToLoader(beastWeapon, MapManager.MapLoader.Highest, localPosition, Quaternion.identity);
 
 		beastWeapon.PlaceAtDistanceFromBeast(0.4f, Vector2.zero);
 		beastWeapon.FaceAwayFromBeast(Vector2.zero);

@@ -64,7 +64,7 @@ public class BeastMantis : Beast
             GameObject beastWeapon = GizmoManager.instance.CreateGizmo(GizmoManager.GizmoType.ToxicMantisSpawn);
 
             Vector2 localPosition = MapManager.instance.GetSpawnLocalPosition(_currentEggSpawner);
-            MapManager.instance.ParentObjectToLoader(beastWeapon, MapManager.MapLoader.Gizmo, localPosition);
+            MapManager.instance.ParentObjectToLoader(beastWeapon, MapManager.MapLoader.Gizmo, localPosition, Quaternion.identity);
 
             beastWeapon.PlaceAtDistanceFromBeast(3.0f, Vector2.zero);
             beastWeapon.FaceAwayFromBeast(Vector2.zero);

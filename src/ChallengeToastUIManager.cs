@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.UI;
-using EpicUtils;
 
 public class ChallengeToastUIManager : MonoBehaviour {
 
@@ -120,7 +119,7 @@ public class ChallengeToastUIManager : MonoBehaviour {
         imageCheck.fillAmount = 1.0f;
         
         // Hold for a bit
-        yield return new WaitForRealSeconds(2.1f);
+        yield return new EpicUtils.WaitForRealSeconds(2.1f);
         
         // Slide off screen
         startTime = Time.realtimeSinceStartup;

@@ -511,7 +511,7 @@ public class ChallengesUIManager : MonoBehaviour
 
         yield return new EpicUtils.WaitForRealSeconds(4.5f);
 
-        yield return EpicUtils.FadeOutUIElement(canvasGroupPanelBioBits);
+        yield return EpicUtils.FadeOutUIElement(canvasGroupPanelBioBits, 0.25f);
     }
 
     private ChallengeUIRecord GetChallengeUIRecordByIndex(int index)

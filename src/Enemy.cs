@@ -271,7 +271,7 @@ public abstract class Enemy : MonoBehaviour
     /// Frozen hits force a crit and double the damage before the crit multiplier, so a frozen
     /// target takes both. Any hit, even zero damage, then removes Freeze.
     /// </summary>
-    public virtual void TakeDamage(float damage, float knockback, float critChanceWholeNumber, bool canShake, bool canPause, bool showDamagePopup, bool canCreateHitParticle, bool onlyPlaySoundOnDeath, AudioClip hitClip, AudioClip critClip)
+    public virtual void TakeDamage(float damage, float knockback, float critChanceWholeNumber, bool canShake, bool canPause, bool showDamagePopup, bool canCreateHitParticle, bool onlyPlaySoundOnDeath = false, AudioClip hitClip = null, AudioClip critClip = null)
     {
         AudioClip clipToUse = hitClip;
 

@@ -33,7 +33,7 @@ public class EnemyWeaponTrackingMissile : EnemyWeapon
 		{
 			_laneIntersectCount = (int)EpicRandom.Range(2, 4);
 		}
-		else if (GameManager.instance.currentDifficulty >= Constants.Difficulty.SuperHard)
+		else if (GameManager.instance.currentDifficulty >= Constants.Difficulty.Insane)
 		{
 			_laneIntersectCount = (int)EpicRandom.Range(2, 4);
 		}

@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using ES2Internal;
 using TMPro;
 using Object = UnityEngine.Object;
 

@@ -1,8 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using ES2Internal;
-using ES2Internal.MiniJSON;
 using Object = UnityEngine.Object;
 
 /// <summary>
@@ -28,8 +26,8 @@ public class EpicButtonAvatar : EpicButton {
 	public bool isMaxed {
 		get {
 			if (beastData != null) {
-				// Maxed once the completed difficulty reaches God.
-				return beastData.difficultyComplete >= Constants.Difficulty.God;
+				// Maxed once the completed difficulty reaches Insane, the hardest difficulty that can be won.
+				return beastData.difficultyComplete >= Constants.Difficulty.Insane;
 			}
 
 			return false;

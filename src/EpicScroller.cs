@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using ES2Internal;
 using Object = UnityEngine.Object;
 using UnityEngine.UI;
 

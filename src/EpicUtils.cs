@@ -33,7 +33,7 @@ public static class EpicUtils {
 		return Mathf.Round ((value / roundTo)) * roundTo;
 	}
 
-    public static string addCommas(int number)
+    public static string addCommas(this int number)
     {
         // Groups thousands with the current culture's separator: 1234567 gives "1,234,567", and 0
         // still prints "0".

@@ -56,7 +56,7 @@ public static class GameObjectExtensions {
     /// </summary>
     /// <param name="gameObject">Game object to rotate.</param>
     /// <param name="offset">Offset to add to the beast's position</param>
-    public static void FaceBeast(this GameObject gameObject, Vector2 offset) {
+    public static void FaceBeast(this GameObject gameObject, Vector2 offset = default(Vector2)) {
         gameObject.FacePosition(MapManager.instance.beastLocalPosition, offset);
     }    
 
@@ -79,7 +79,7 @@ public static class GameObjectExtensions {
     /// </summary>
     /// <param name="gameObject">Game object to rotate.</param>
     /// <param name="offset">Offset to add to the beast's position</param>
-    public static void FaceAwayFromBeast(this GameObject gameObject, Vector2 offset) {
+    public static void FaceAwayFromBeast(this GameObject gameObject, Vector2 offset = default(Vector2)) {
         gameObject.FaceAwayFromPosition(MapManager.instance.beastLocalPosition, offset);
     }
 
@@ -299,7 +299,7 @@ public static class GameObjectExtensions {
     /// <param name="distanceFromBeast">Distance from the beast of the calculated point.</param>
     /// <param name="offset">Offset from the beast's position to use as the beast space.</param>
     /// <returns>A point on the line between the gameObject and beast a certain distance from the beast.</returns>
-    public static Vector2 GetPointOnOtherSideOfBeast(this GameObject gameObject, float distanceFromBeast, Vector2 offset)
+    public static Vector2 GetPointOnOtherSideOfBeast(this GameObject gameObject, float distanceFromBeast, Vector2 offset = default(Vector2))
     {
         // vector from beast to player
         Vector3 meta = gameObject.transform.localPosition;
@@ -320,7 +320,7 @@ public static class GameObjectExtensions {
     /// Same as GetPointOnOtherSideOfBeast but on the object's own side: the same numbers give (6,
     /// 8).
     /// </summary>
-    public static Vector2 GetPointAtDistanceFromBeast(this GameObject gameObject, float distanceFromBeast, Vector2 laneOffset)
+    public static Vector2 GetPointAtDistanceFromBeast(this GameObject gameObject, float distanceFromBeast, Vector2 laneOffset = default(Vector2))
     {
         // vector from beast to player
         Vector2 meta = gameObject.transform.localPosition;
@@ -340,7 +340,7 @@ public static class GameObjectExtensions {
     /// <param name="gameObject">Game object to be moved.</param>
     /// <param name="distanceFromBeast">Distance from the beast to be placed.</param>
     /// <param name="offset">Offset from the beast's position to use as the beast space.</param>
-    public static void PlaceAtDistanceFromBeast(this GameObject gameObject, float distanceFromBeast, Vector2 offset)
+    public static void PlaceAtDistanceFromBeast(this GameObject gameObject, float distanceFromBeast, Vector2 offset = default(Vector2))
     {
         Vector2 newPosition = gameObject.GetPointAtDistanceFromBeast(distanceFromBeast, offset);
         // Only x and y change; z is kept.

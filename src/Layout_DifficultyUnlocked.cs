@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
-using ES2Internal;
 
 public class Layout_DifficultyUnlocked : Layout {
     public EpicButton btnClose;

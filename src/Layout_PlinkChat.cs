@@ -3,7 +3,6 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
-using ES2Internal;
 using Object = UnityEngine.Object;
 
 /// <summary>

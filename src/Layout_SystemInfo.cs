@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
-using ES2Internal;
 using Object = UnityEngine.Object;
 
 public class Layout_SystemInfo : Layout {

@@ -1,5 +1,4 @@
 using System.Collections;
-using EpicUtils;
 using TMPro;
 using UnityEngine;
         
@@ -86,7 +85,7 @@ public class LoadingOverlayUIManager : MonoBehaviour
         panelLoading.SetActive(true);
 
         panelTop.gameObject.SetActive(true);
-        ChallengesUIManager.instance.Open();                
+        ChallengesUIManager.instance.Open(false, false, false);              
         textWaveName.text = WaveManager.instance.currentWaveName;
         panelWaveProgress.gameObject.SetActive(!GameManager.instance.isSurvivalMode);
         
@@ -112,7 +111,7 @@ public class LoadingOverlayUIManager : MonoBehaviour
             UpdateWaveLights(wave);
             // Holds the panel for Light_Animation_Time (2 s) of real time so the light triggers
             // can finish playing.
-            yield return new WaitForRealSeconds(Light_Animation_Time);
+            yield return new EpicUtils.WaitForRealSeconds(Light_Animation_Time);
         }
     }
 

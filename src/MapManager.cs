@@ -209,7 +209,7 @@ public class MapManager : MonoBehaviour
     /// <param name="loader">The Map layer (Which itself is the parent) that should be used</param>
     /// <param name="localPosition">The local position to place the object</param>
     /// <param name="localRotation">The local rotation to place the object</param>
-    public GameObject ParentObjectToLoader(GameObject obj, MapLoader loader, Vector3 localPosition, Quaternion localRotation, bool useLoaderZ, bool worldPositionStays = false)
+    public GameObject ParentObjectToLoader(GameObject obj, MapLoader loader, Vector3 localPosition, Quaternion localRotation, bool useLoaderZ = false, bool worldPositionStays = false)
     {
         GameObject loaderObj = GetLoaderByMapLayer(loader);
         if (loaderObj == null)

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using ES2Internal;
 using Object = UnityEngine.Object;
 
 public class MutationLevelBlock : MonoBehaviour

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using EpicUtils;
 using UnityEngine;
 
 /// <summary>
@@ -180,7 +179,7 @@ public class NotificationUIManager : MonoBehaviour
 			ResetArrow();
             // Reset runs first so that the leftover flip or rotation from the previous arrow does
             // not affect the position conversion.
-            _rectTransformPanelArrow.anchoredPosition = (Vector2)EpicUtils.EpicUtils.ConvertWorldPositionToLocal_Rect(_rectTransformFocusObject.position, _rectTransformPanelArrow);
+            _rectTransformPanelArrow.anchoredPosition = (Vector2)EpicUtils.ConvertWorldPositionToLocal_Rect(_rectTransformFocusObject.position, _rectTransformPanelArrow);
 
             switch (arrowOrientation)
             {

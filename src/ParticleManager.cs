@@ -36,6 +36,8 @@ public class ParticleManager : MonoBehaviour {
 		CooldownUp,					// 32    tech upgrade for cooldown discount
 		IceHit,						// 33    tech upgrade for ice beast
 		GoldHit,					// 34    tech upgrade for biobit pickups
+		CarnaxBloodNorthPaw,		// 35    blood from Carnax's north-paw swipe
+		CarnaxBloodSouthPaw,		// 36    blood from Carnax's south-paw swipe
 	}
 	
 	private Dictionary<ParticleType, GameObject>        _loadedParticles;

@@ -23,7 +23,7 @@ public class StatusEffectBar : MonoBehaviour
 
         // Center and upper-right spawners shift the bar sideways by 0.6 in opposite directions;
         // other spawners leave it centered.
-        if (_enemy.spawner == MapManager.Spawner.Center)
+        if (_enemy.spawner == MapManager.Spawner.Central)
         {
             _xOffset = -0.6f;
         }

@@ -79,7 +79,7 @@ public static class UITools {
 
 	}
 
-	public static Rect GetRectTransformPixelSize (RectTransform rectTransform)
+	public static Rect GetRectTransformPixelSize (this RectTransform rectTransform)
 	{
 		// Pixel size is measured against canvas1's Canvas.
 		return RectTransformUtility.PixelAdjustRect (rectTransform, CanvasManager.instance.canvas1.GetComponent<Canvas>());

@@ -773,9 +773,9 @@ public class WaveManager : MonoBehaviour {
 
 		// recurss through next areas if necessary (true unless it's the boss area)
 		for (int i = 0; i < area.nextPossibleAreaIds.Count; i++) {
-			// This return ends the whole call, so branches listed after a Boss or Survival id are
+			// This return ends the whole call, so branches listed after a None (past the boss area) or Survival id are
 			// not visited.
-			if (area.nextPossibleAreaIds[i] == Area.AreaId.Boss || 
+			if (area.nextPossibleAreaIds[i] == Area.AreaId.None || 
 				area.nextPossibleAreaIds[i] == Area.AreaId.Survival)
 				return;
 
