@@ -36,6 +36,9 @@ namespace StandIn
         // MonoBehaviour has that exact name.
         public static readonly Dictionary<string, Type> PrefabComponents = new Dictionary<string, Type>();
 
+        // The host's part of a placeholder prefab: the inspector values its designer would have set.
+        public static Action<GameObject> PrefabMade;
+
         // Every exception a script threw into the engine (life-cycle calls, coroutines, clicks), which Unity would log.
         public static readonly List<Exception> Exceptions = new List<Exception>();
 
@@ -317,13 +320,24 @@ namespace StandIn
                 if (c._destroyed) continue;
                 Behaviour b = c as Behaviour;
                 if (b != null && !b.enabled) continue;
-                PropertyInfo p = c.GetType().GetProperty("text", BindingFlags.Public | BindingFlags.Instance);
-                if (p == null || p.PropertyType != typeof(string) || !p.CanRead) continue;
+                PropertyInfo p = TextProperty(c.GetType());
+                if (p == null) continue;
                 string text = p.GetValue(c) as string;
                 if (!string.IsNullOrEmpty(text)) sb.Append(text).Append('\n');
             }
             if (ClickHandlers(go).Count > 0) clickable.Add(go.name);
             foreach (Transform child in go.transform._children.ToArray()) ScreenWalk(child.gameObject, sb, clickable);
+        }
+
+        // The most-derived public string property named `text`, if any.
+        private static PropertyInfo TextProperty(Type type)
+        {
+            for (Type t = type; t != null; t = t.BaseType)
+            {
+                PropertyInfo p = t.GetProperty("text", BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly);
+                if (p != null && p.PropertyType == typeof(string) && p.CanRead) return p;
+            }
+            return null;
         }
 
         // OnApplicationFocus(focus) to every active and enabled behaviour.

@@ -62,23 +62,30 @@ namespace StandIn
             for (int i = 0; i < go.components.Count; i++)
             {
                 if (!go.activeInHierarchy || go._destroyed) return;
-                MonoBehaviour mb = go.components[i] as MonoBehaviour;
-                if (mb == null || mb._destroyed) continue;
-                if (!mb._awoken)
-                {
-                    mb._awoken = true;
-                    Call(mb, "Awake");
-                }
-                if (mb._enabled && !mb._onEnableCalled && !mb._destroyed && go.activeInHierarchy)
-                {
-                    mb._onEnableCalled = true;
-                    Call(mb, "OnEnable");
-                    Engine.QueueStart(mb);
-                }
+                Wake(go.components[i]);
             }
             foreach (Transform child in go.transform._children.ToArray())
             {
                 if (child._parent == go.transform && child.gameObject._activeSelf && go.activeInHierarchy) Activate(child.gameObject);
+            }
+        }
+
+        // Awake (once) and OnEnable for one component of an active object.
+        internal static void Wake(Component c)
+        {
+            MonoBehaviour mb = c as MonoBehaviour;
+            if (mb == null || mb._destroyed) return;
+            GameObject go = mb._gameObject;
+            if (!mb._awoken)
+            {
+                mb._awoken = true;
+                Call(mb, "Awake");
+            }
+            if (mb._enabled && !mb._onEnableCalled && !mb._destroyed && go.activeInHierarchy)
+            {
+                mb._onEnableCalled = true;
+                Call(mb, "OnEnable");
+                Engine.QueueStart(mb);
             }
         }
 

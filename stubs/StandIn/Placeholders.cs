@@ -31,6 +31,7 @@ namespace StandIn
         internal static Component AddBlank(GameObject go, Type t)
         {
             Component c;
+            int children = go.transform._children.Count;
             Engine.deferDepth++;
             try
             {
@@ -38,7 +39,13 @@ namespace StandIn
                 Fill(c, 0, new List<Type> { t });
             }
             finally { Engine.deferDepth--; }
-            if (go.inScene && !Engine.Deferred && go.activeInHierarchy) LifeCycle.Activate(go);
+            if (go.inScene && !Engine.Deferred && go.activeInHierarchy)
+            {
+                LifeCycle.Wake(c);
+                // The children made for its fields wake with it.
+                foreach (Transform child in go.transform._children.GetRange(children, go.transform._children.Count - children))
+                    if (child.gameObject.activeSelf) LifeCycle.Activate(child.gameObject);
+            }
             return c;
         }
 
@@ -49,7 +56,13 @@ namespace StandIn
 
         private static void Fill(Component comp, int depth, List<Type> path)
         {
-            if (comp.GetType().Assembly == StubsAssembly) return;
+            if (comp.GetType().Assembly == StubsAssembly)
+            {
+                // An image the designer placed shows some sprite: here a blank one.
+                UnityEngine.UI.Image image = comp as UnityEngine.UI.Image;
+                if (image != null && Object.IsNull(image.sprite)) image.sprite = new Sprite { name = comp.name };
+                return;
+            }
             foreach (FieldInfo f in SerializedFields(comp.GetType()))
             {
                 Type ft = f.FieldType;
@@ -148,6 +161,7 @@ namespace StandIn
                     Component c = go.AddComponentQuiet(t);
                     Fill(c, 0, new List<Type> { t });
                 }
+                if (Engine.PrefabMade != null) Engine.PrefabMade(go);
             }
             finally { Engine.assetDepth--; }
             _prefabs[path] = go;

@@ -5,7 +5,7 @@ namespace UnityEngine.UI
     {
         public Sprite sprite;
 
-        private float _fillAmount = 1f;
+        [SerializeField] private float _fillAmount = 1f;
         public float fillAmount
         {
             get { return _fillAmount; }

@@ -3,6 +3,12 @@ namespace UnityEngine.UI
 {
     public class Text : Graphic
     {
-        public virtual string text { get; set; } = "";
+        [SerializeField] private string _text = "";
+
+        public virtual string text
+        {
+            get { return _text; }
+            set { _text = value; }
+        }
     }
 }

@@ -11,7 +11,7 @@ namespace UnityEngine.UI
 
         public ToggleEvent onValueChanged = new ToggleEvent();
 
-        private bool _isOn;
+        [SerializeField] private bool _isOn;
         public bool isOn
         {
             get { return _isOn; }

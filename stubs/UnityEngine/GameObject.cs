@@ -77,7 +77,7 @@ namespace UnityEngine
         public T GetComponentInChildren<T>()
         {
             T found = FindInChildren<T>(this);
-            if (found == null && isPlaceholder && Placeholders.CanAdd(typeof(T)))
+            if (found == null && isPlaceholder && Placeholders.CanAdd(typeof(T)) && GetComponentsOnSelf<T>().Length == 0)
             {
                 return (T)(object)Placeholders.AddBlank(this, typeof(T));
             }
@@ -138,7 +138,7 @@ namespace UnityEngine
         internal Component AddComponent(Type type)
         {
             Component c = AddComponentQuiet(type);
-            if (inScene && !Engine.Deferred && activeInHierarchy) LifeCycle.Activate(this);
+            if (inScene && !Engine.Deferred && activeInHierarchy) LifeCycle.Wake(c);
             return c;
         }
 

@@ -28,7 +28,6 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0,
         Escape = 27,
         Space = 32,
         F = 102,
@@ -176,15 +175,5 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)]
     public class SerializeField : Attribute
     {
-    }
-}
-
-namespace UnityEngine.Serialization
-{
-    // Imported (`using UnityEngine.Serialization;`) but not used by the scripts; this keeps the namespace there.
-    [System.AttributeUsage(System.AttributeTargets.Field, AllowMultiple = true)]
-    public class FormerlySerializedAsAttribute : System.Attribute
-    {
-        public FormerlySerializedAsAttribute(string oldName) { }
     }
 }
