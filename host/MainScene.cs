@@ -93,7 +93,10 @@ public static class MainScene
         Add<EnemyManager>();
         Add<GizmoManager>();
         Add<ParticleManager>();
-        Add<TitleUIManager>();
+        TitleUIManager title = Add<TitleUIManager>();
+        // Play starts disabled, until the save has loaded.
+        title.btnPlay = Child<EpicButton>(title, "btnPlay").GetComponent<EpicButton>();
+        title.btnPlay.startDisabled = true;
         Add<LoadingDoorsUIManager>();
         Add<LoadingOverlayUIManager>();
         Add<GameHubUIManager>();
