@@ -29,6 +29,18 @@ public static class MainScene
         { "EnemyTutorialDestroyed", typeof(EnemyTutorial) },
     };
 
+    // The beast select's avatar button prefabs, and the beast each one's inspector names.
+    static readonly Dictionary<string, BeastManager.BeastType> Avatars = new Dictionary<string, BeastManager.BeastType>
+    {
+        { "BtnAvatarHazard", BeastManager.BeastType.BioHazard },
+        { "BtnAvatarSalamancer", BeastManager.BeastType.Salamancer },
+        { "BtnAvatarBionicBunny", BeastManager.BeastType.BionicBunny },
+        { "BtnAvatarYeti", BeastManager.BeastType.BabyYeti },
+        { "BtnAvatarKartherax", BeastManager.BeastType.Kartherax },
+        { "BtnAvatarMantis", BeastManager.BeastType.ToxicMantis },
+        { "BtnAvatarCarnaxJr", BeastManager.BeastType.CarnaxJr },
+    };
+
     // What the prefabs' designer set in the inspector: tags, and each enemy's own type and health bar.
     static void SetUpPrefab(GameObject prefab)
     {
@@ -41,7 +53,13 @@ public static class MainScene
                 enemy.enemyType = (EnemyManager.EnemyType)Enum.Parse(typeof(EnemyManager.EnemyType), prefab.name.Substring("Enemy".Length));
                 if (enemy.enemyType == EnemyManager.EnemyType.FinalBoss) enemy.healthBarType = EnemyManager.HealthBarType.Boss;
             }
-            if (script is Beast) prefab.tag = Constants.ObjectTag.Beast.ToString();
+            if (script is Beast)
+            {
+                prefab.tag = Constants.ObjectTag.Beast.ToString();
+                ((Beast)script).hitClips = new List<AudioClip> { new AudioClip() };
+            }
+            if (script is EpicButtonAvatar) ((EpicButtonAvatar)script).beastType = Avatars[prefab.name];
+            if (script is StatusEffectBar) ((StatusEffectBar)script).statusEffectIconLoader = Resources.Load<GameObject>("statusEffectIcon");
             if (script is BeastWeapon) prefab.tag = Constants.ObjectTag.BeastWeapon.ToString();
             if (script is EnemyWeapon) prefab.tag = Constants.ObjectTag.EnemyWeapon.ToString();
         }
@@ -50,6 +68,7 @@ public static class MainScene
     public static void Register()
     {
         foreach (var pair in PrefabComponents) Engine.PrefabComponents[pair.Key] = pair.Value;
+        foreach (string avatar in Avatars.Keys) Engine.PrefabComponents[avatar] = typeof(EpicButtonAvatar);
         Engine.PrefabMade = SetUpPrefab;
         Engine.RegisterScene(Boot, () => new GameObject("SceneLoader").AddComponent<SceneLoader>());
         Engine.RegisterScene(Main, BuildMain);
@@ -83,7 +102,8 @@ public static class MainScene
         Add<MutationManager>();
         Add<SerumManager>();
         Add<SocialManager>();
-        Add<StatusEffectManager>();
+        // The enemies' status bar is a prefab (its icon too: the bar empties its own children).
+        Add<StatusEffectManager>().statusEffectBar = Resources.Load<GameObject>("StatusEffectBar");
         Add<WeaponManager>();
         Add<GameOverUIManager>();
         Add<ChallengeManager>();
@@ -102,14 +122,32 @@ public static class MainScene
         Add<GameHubUIManager>();
         BeastSelectUIManager beastSelect = Add<BeastSelectUIManager>();
         SerumButtons(beastSelect, out beastSelect.btnSerumHealth, out beastSelect.btnSerumStrength, out beastSelect.btnSerumReroll);
+        // Close() hides the two halves, so the screen's content sits under them; stats and unlock under their panels.
+        Under(beastSelect, "beastSelect_LOW", "panelContent_LOW", "backgroundPlatform", "loaderPlatform", "loaderParticles",
+            "loaderBeastPreview", "loaderLockEffects");
+        Under(beastSelect, "beastSelect_HIGH", "panelAvatarList_HIGH", "panelContent_HIGH");
+        Under(beastSelect, "panelContent_HIGH", "btnPlay", "btnChallenges", "btnLeaders", "textBeastName", "textBeastPower",
+            "panelBeastDetails", "panelLocked", "panelSerumHealth", "panelSerumStrength", "panelSerumReroll");
+        Under(beastSelect, "panelBeastDetails", "textHighscore", "textBestCombo", "textEnemiesKilled", "textWins", "textWave");
+        Under(beastSelect, "panelLocked", "textUnlockBeastName", "textUnlockPrice", "btnUnlock");
+        Under(beastSelect, "panelSerumHealth", "btnSerumHealth", "textSerumHealth");
+        Under(beastSelect, "panelSerumStrength", "btnSerumStrength", "textSerumStrength");
+        Under(beastSelect, "panelSerumReroll", "btnSerumReroll", "textSerumReroll");
         PlayGameUIManager playGame = Add<PlayGameUIManager>();
         playGame.btnNormal = Difficulty("btnNormal", Constants.Difficulty.Normal, playGame);
         playGame.btnHard = Difficulty("btnHard", Constants.Difficulty.Hard, playGame);
         playGame.btnInsane = Difficulty("btnInsane", Constants.Difficulty.Insane, playGame);
         playGame.btnSurvival = Difficulty("btnSurvival", Constants.Difficulty.Survival, playGame);
-        Add<MainShopUIManager>();
+        MainShopUIManager shop = Add<MainShopUIManager>();
+        Under(shop, "panelLocked", "textLockedDetails");
+        shop.textLockedDetails.gameObject.AddComponent<FontSizer_TMP>();
+        // A mutation row shows its description and buy button only while open (SetOpen toggles panelDetails).
+        shop.listItemMutationPrefab = Resources.Load<GameObject>("ListItemMutation");
+        Under(shop.listItemMutationPrefab.GetComponent<ListItemMutation>(), "panelDetails", "textDescription", "btnBuyMutation");
         Add<CurrencyShopUIManager>();
-        Add<SettingsUIManager>();
+        SettingsUIManager settings = Add<SettingsUIManager>();
+        // The run-only part (Open shows it while a beast is alive).
+        Under(settings, "panelBrabeDorly", "textWaveInfo", "btnContinueEscape", "btnGiveUp");
         Add<OptionsUIManager>();
         Add<ConfirmUIManager>();
         NotificationUIManager notifications = Add<NotificationUIManager>();
@@ -128,7 +166,10 @@ public static class MainScene
         Add<HealthBarUIManager>();
         Add<ScrapUIManager>();
         Add<WaveProgressUIManager>();
-        Add<MutationBarUIManager>();
+        MutationBarUIManager mutationBar = Add<MutationBarUIManager>();
+        // The icons stack on the bar's own object (ClearAllMutations empties it); the icon is a prefab.
+        mutationBar.rectTransformActiveMutations = (RectTransform)mutationBar.transform;
+        mutationBar.mutationBarIcon_Battle = Resources.Load<GameObject>("mutationBarIcon_Battle");
         WaveOverUIManager waveOver = Add<WaveOverUIManager>();
         SerumButtons(waveOver, out waveOver.btnSerumHealth, out waveOver.btnSerumStrength, out waveOver.btnSerumReroll);
         ChallengesUIManager challenges = Add<ChallengesUIManager>();
@@ -162,6 +203,27 @@ public static class MainScene
         go.AddComponent<RectTransform>();
         go.transform.SetParent(parent.transform, false);
         go.AddComponent<T>();
+        return go;
+    }
+
+    // Puts the objects of the manager's named inspector fields under the panel (also a field), as the scene's
+    // hierarchy holds them, so that hiding the panel hides them. A field still unset gets a blank object.
+    static void Under(Component manager, string panel, params string[] fields)
+    {
+        Transform parent = Field(manager, panel).transform;
+        foreach (string field in fields) Field(manager, field).transform.SetParent(parent, false);
+    }
+
+    static GameObject Field(Component manager, string name)
+    {
+        System.Reflection.FieldInfo f = manager.GetType().GetField(name);
+        UnityEngine.Object value = (UnityEngine.Object)f.GetValue(manager);
+        if (value != null) return value is Component ? ((Component)value).gameObject : (GameObject)value;
+        GameObject go = new GameObject(name);
+        go.AddComponent<RectTransform>();
+        go.transform.SetParent(manager.transform, false);
+        if (f.FieldType == typeof(GameObject)) f.SetValue(manager, go);
+        else f.SetValue(manager, typeof(GameObject).GetMethod("AddComponent").MakeGenericMethod(f.FieldType).Invoke(go, null));
         return go;
     }
 

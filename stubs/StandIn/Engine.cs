@@ -236,13 +236,14 @@ namespace StandIn
             }
         }
 
+        // The behaviours enabled when the pass begins; one enabled during it (a screen that another's Update opens on
+        // a key press) is called from the next frame on, so it doesn't see the same key.
         private static void CallAll(string message)
         {
-            int n = _behaviours.Count;
-            for (int i = 0; i < n; i++)
+            List<MonoBehaviour> due = _behaviours.FindAll(mb => !mb._destroyed && mb._started && mb.isActiveAndEnabled);
+            foreach (MonoBehaviour mb in due)
             {
-                MonoBehaviour mb = _behaviours[i];
-                if (mb._destroyed || !mb._started || !mb.isActiveAndEnabled) continue;
+                if (mb._destroyed || !mb.isActiveAndEnabled) continue;
                 LifeCycle.Call(mb, message);
             }
         }
@@ -257,11 +258,15 @@ namespace StandIn
 
         // Clicks the first active object of that name with an enabled IPointerClickHandler: each such handler gets
         // OnPointerDown, OnPointerUp and OnPointerClick, in that order. False if there is none.
+        // PARENT/NAME clicks the NAME under an object named PARENT (list rows whose buttons share a name).
         public static bool Click(string name)
         {
+            int slash = name.LastIndexOf('/');
+            string parent = slash > 0 ? name.Substring(0, slash) : null;
+            if (parent != null) name = name.Substring(slash + 1);
             foreach (GameObject go in LiveObjects())
             {
-                if (go.name != name || !go.activeInHierarchy) continue;
+                if (go.name != name || !go.activeInHierarchy || (parent != null && !HasAncestor(go, parent))) continue;
                 List<Component> handlers = ClickHandlers(go);
                 if (handlers.Count == 0) continue;
                 foreach (Component c in handlers)
@@ -275,6 +280,15 @@ namespace StandIn
                     catch (Exception e) { Report(e); }
                 }
                 return true;
+            }
+            return false;
+        }
+
+        private static bool HasAncestor(GameObject go, string name)
+        {
+            for (Transform t = go.transform.parent; t != null; t = t.parent)
+            {
+                if (t.gameObject.name == name) return true;
             }
             return false;
         }
@@ -306,13 +320,16 @@ namespace StandIn
         public static string Screen()
         {
             StringBuilder sb = new StringBuilder();
-            List<string> clickable = new List<string>();
+            List<GameObject> clickable = new List<GameObject>();
             foreach (GameObject root in SceneRoots) ScreenWalk(root, sb, clickable);
-            sb.Append("clickable: ").Append(string.Join(", ", clickable));
+            // A name that several of them share is given with the parent's, as `click PARENT/NAME` takes it.
+            List<string> names = clickable.ConvertAll(go => go.name);
+            sb.Append("clickable: ").Append(string.Join(", ", clickable.ConvertAll(go =>
+                names.FindAll(n => n == go.name).Count > 1 && go.transform.parent != null ? go.transform.parent.gameObject.name + "/" + go.name : go.name)));
             return sb.ToString();
         }
 
-        private static void ScreenWalk(GameObject go, StringBuilder sb, List<string> clickable)
+        private static void ScreenWalk(GameObject go, StringBuilder sb, List<GameObject> clickable)
         {
             if (!go._activeSelf) return;
             foreach (Component c in go.components)
@@ -325,7 +342,7 @@ namespace StandIn
                 string text = p.GetValue(c) as string;
                 if (!string.IsNullOrEmpty(text)) sb.Append(text).Append('\n');
             }
-            if (ClickHandlers(go).Count > 0) clickable.Add(go.name);
+            if (ClickHandlers(go).Count > 0) clickable.Add(go);
             foreach (Transform child in go.transform._children.ToArray()) ScreenWalk(child.gameObject, sb, clickable);
         }
 
