@@ -172,6 +172,10 @@ public static class MainScene
         mutationBar.mutationBarIcon_Battle = Resources.Load<GameObject>("mutationBarIcon_Battle");
         WaveOverUIManager waveOver = Add<WaveOverUIManager>();
         SerumButtons(waveOver, out waveOver.btnSerumHealth, out waveOver.btnSerumStrength, out waveOver.btnSerumReroll);
+        // The description's sizer sits on the description text (under the name).
+        waveOver.textMutationName = Child<TMPro.TextMeshProUGUI>(waveOver, "textMutationName").GetComponent<TMPro.TextMeshProUGUI>();
+        waveOver.textMutationDesc = Child<TMPro.TextMeshProUGUI>(waveOver, "textMutationDesc").GetComponent<TMPro.TextMeshProUGUI>();
+        waveOver.textMutationDesc_Sizer = waveOver.textMutationDesc.gameObject.AddComponent<FontSizer_TMP>();
         ChallengesUIManager challenges = Add<ChallengesUIManager>();
         challenges.challengeIcons = new List<Sprite>();
         foreach (Challenge.Category category in Enum.GetValues(typeof(Challenge.Category)))

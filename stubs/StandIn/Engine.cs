@@ -320,16 +320,13 @@ namespace StandIn
         public static string Screen()
         {
             StringBuilder sb = new StringBuilder();
-            List<GameObject> clickable = new List<GameObject>();
+            List<string> clickable = new List<string>();
             foreach (GameObject root in SceneRoots) ScreenWalk(root, sb, clickable);
-            // A name that several of them share is given with the parent's, as `click PARENT/NAME` takes it.
-            List<string> names = clickable.ConvertAll(go => go.name);
-            sb.Append("clickable: ").Append(string.Join(", ", clickable.ConvertAll(go =>
-                names.FindAll(n => n == go.name).Count > 1 && go.transform.parent != null ? go.transform.parent.gameObject.name + "/" + go.name : go.name)));
+            sb.Append("clickable: ").Append(string.Join(", ", clickable));
             return sb.ToString();
         }
 
-        private static void ScreenWalk(GameObject go, StringBuilder sb, List<GameObject> clickable)
+        private static void ScreenWalk(GameObject go, StringBuilder sb, List<string> clickable)
         {
             if (!go._activeSelf) return;
             foreach (Component c in go.components)
@@ -342,7 +339,7 @@ namespace StandIn
                 string text = p.GetValue(c) as string;
                 if (!string.IsNullOrEmpty(text)) sb.Append(text).Append('\n');
             }
-            if (ClickHandlers(go).Count > 0) clickable.Add(go);
+            if (ClickHandlers(go).Count > 0) clickable.Add(go.name);
             foreach (Transform child in go.transform._children.ToArray()) ScreenWalk(child.gameObject, sb, clickable);
         }
 
