@@ -158,7 +158,7 @@ public abstract class Mutation
     protected virtual List<bool> GetIsFlooredValues()
     {
         List<bool> isFlooredValues = new List<bool>();
-        for (int i = 0; i < GetBehaviors().Count; i++)
+        for (int i = 0; i < _behaviors.Count; i++)
         {
             isFlooredValues.Add(false);
         }
@@ -346,6 +346,28 @@ public abstract class Mutation
 
     protected virtual void DoCustomConfirmActions()
     {
+    }
+
+    /// <summary>
+    /// For the single flies, which nothing else spawns: the preview makes the fly above the beast,
+    /// as the bomb orbiters start, circling on the high preview loader.
+    /// </summary>
+    protected GameObject PreviewFly(GizmoManager.GizmoType flyType)
+    {
+        Vector3 spawnerPos = MapManager.instance.GetSpawnLocalPosition(MapManager.Spawner.Top);
+        GameObject fly = GizmoManager.instance.CreateGizmo(flyType);
+        MapManager.instance.ParentObjectToLoader(fly, MapManager.MapLoader.HighPreview, spawnerPos, Quaternion.identity);
+        fly.PlaceAtAngleAroundBeast(0);
+        return fly;
+    }
+
+    /// <summary>
+    /// Moves a previewed fly to the high loader so it stays for the run.
+    /// </summary>
+    protected void KeepPreviewFly(GameObject fly)
+    {
+        MapManager.instance.ParentObjectToLoader(fly, MapManager.MapLoader.High,
+            fly.transform.localPosition, fly.transform.localRotation, true, true);
     }
 
     private float GetValueAtLevel(List<float> baseValues, List<float> levelValues, int index, int level)

@@ -56,25 +56,16 @@ public class MutationOrbiterSpeed : Mutation
         };
     }
 
-    /// <summary>
-    /// Nothing else spawns this fly, so the preview makes it: above the beast, as the bomb
-    /// orbiters start, circling on the high preview loader.
-    /// </summary>
     protected override void DoCustomPreviewActions()
     {
-        Vector3 spawnerPos = MapManager.instance.GetSpawnLocalPosition(MapManager.Spawner.Top);
-        _gizmo = GizmoManager.instance.CreateGizmo(GizmoManager.GizmoType.OrbiterSpeed);
-        MapManager.instance.ParentObjectToLoader(_gizmo, MapManager.MapLoader.HighPreview, spawnerPos, Quaternion.identity);
-        _gizmo.PlaceAtAngleAroundBeast(0);
+        _gizmo = PreviewFly(GizmoManager.GizmoType.OrbiterSpeed);
     }
 
     /// <summary>
-    /// Moves the previewed fly to the high loader so it stays for the run. Needs a preview
-    /// first; otherwise _gizmo is null.
+    /// Needs a preview first; otherwise _gizmo is null.
     /// </summary>
     protected override void DoCustomConfirmActions()
     {
-        MapManager.instance.ParentObjectToLoader(_gizmo, MapManager.MapLoader.High,
-            _gizmo.transform.localPosition, _gizmo.transform.localRotation, true, true);
+        KeepPreviewFly(_gizmo);
     }
 }

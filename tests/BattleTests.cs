@@ -61,7 +61,7 @@ public class BattleTests
         Play.Start(saveFolder: folder);
         Play.Do("click btnPlay");
         Assert.True(Engine.RunUntil(() => Engine.FindActive(avatar) != null && !LoadingDoorsUIManager.instance.interfaceDisabled, 10f), "no beast select\n" + Play.Screen);
-        Click(avatar, "btnPlay", "btnNormal");
+        Play.Click(avatar, "btnPlay", "btnNormal");
         Assert.True(Engine.RunUntil(() => Play.Screen.Contains("TAP TO START"), 10f), "no tap to start\n" + Play.Screen);
 
         Beast beast = GameManager.instance.activeBeastClass;
@@ -130,7 +130,7 @@ public class BattleTests
         Play.Do("Space", "wait 1.5");
         Assert.Contains("Power", Triggers(beast.mainAnimator));
         Gizmo shockwave = Active<Gizmo>().Single();
-        foreach (Enemy enemy in Enemies()) Touch(shockwave, enemy.gameObject);
+        foreach (Enemy enemy in Enemies()) Play.Touch(shockwave, enemy.gameObject);
         shockwave.FrameEventEndOfTimeline();
         Play.Do("wait 0.1");
         Assert.Equal(1, WaveManager.instance.currentWave);
@@ -176,7 +176,7 @@ public class BattleTests
         // An enemy in range attacks: its attack's animation event makes the weapon, which touches the beast.
         Assert.True(Engine.RunUntil(() => Enemies().Any(e => e.logicState == Enemy.LogicState.Attacking), 20f), "no enemy attacked");
         Enemies().First(e => e.logicState == Enemy.LogicState.Attacking).FrameEventCreateWeapon();
-        Touch(Active<EnemyWeapon>().Single(), beast.gameObject);
+        Play.Touch(Active<EnemyWeapon>().Single(), beast.gameObject);
         Assert.Equal(4, beast.health);
         Assert.Equal(0, beast.comboCount);
 
@@ -189,7 +189,7 @@ public class BattleTests
         {
             if (!powerUsed && BattleControlsUIManager.instance.btnBeastPower.interactable)
             {
-                Click("btnBeastPower");
+                Play.Click("btnBeastPower");
                 Assert.Contains("Power", Triggers(beast.mainAnimator));
                 Active<Gizmo>().Single().FrameEventEndOfTimeline();
                 powerUsed = true;
@@ -222,7 +222,7 @@ public class BattleTests
         Assert.Contains("Attack", Triggers(beast.mainAnimator));
         beast.FrameEventCreateWeapon();
         BeastWeapon weapon = Active<BeastWeapon>().Single();
-        Touch(weapon, target.gameObject);
+        Play.Touch(weapon, target.gameObject);
         weapon.FrameEventEndOfTimeline();
     }
 
@@ -236,13 +236,6 @@ public class BattleTests
     static string ButtonFor(Enemy enemy)
     {
         return "click btn" + enemy.spawner;
-    }
-
-    // The physics engine's part: the trigger collider `weapon` touched `other`.
-    static void Touch<T>(T weapon, GameObject other) where T : Component
-    {
-        typeof(T).GetMethod("OnTriggerEnter2D", BindingFlags.NonPublic | BindingFlags.Instance)
-            .Invoke(weapon, new object[] { other.GetComponent<Collider2D>() });
     }
 
     static Enemy[] Enemies()
@@ -265,14 +258,5 @@ public class BattleTests
     {
         var pools = (System.Collections.IDictionary)typeof(ObjectPool).GetField("_pools", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
         return new HashSet<string>(pools.Keys.Cast<GameObject>().Select(p => p.name));
-    }
-
-    static void Click(params string[] names)
-    {
-        foreach (string name in names)
-        {
-            Assert.True(Engine.FindActive(name) != null, "nothing active named " + name + "\n" + Play.Screen);
-            Play.Do("click " + name);
-        }
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using StandIn;
 using UnityEngine;
 using Xunit;
@@ -27,7 +26,7 @@ public class BeastTests
             Enemy guard = Attacker();
             guard.FrameEventCreateWeapon();
             EnemyWeapon weapon = GameObject.FindGameObjectsWithTag("EnemyWeapon").Single().GetComponent<EnemyWeapon>();
-            Trigger(typeof(EnemyWeapon), weapon, beast.gameObject);
+            Play.Touch(weapon, beast.gameObject);
             Assert.Equal(Mathf.Max(0, before - guard.attackDamage), beast.health);
             Assert.True(beast.health < before, "the hit took no health");
             Assert.Equal(beast.health == 0 ? 1 : 0, deaths);
@@ -66,14 +65,14 @@ public class BeastTests
             Play.Do(keys[i], "wait 0.1");
             beast.FrameEventCreateWeapon();
             BeastWeapon weapon = GameObject.FindGameObjectsWithTag("BeastWeapon").First().GetComponent<BeastWeapon>();
-            Trigger(typeof(BeastWeapon), weapon, Enemies().First(e => e.enemyType == pieces[i]).gameObject);
+            Play.Touch(weapon, Enemies().First(e => e.enemyType == pieces[i]).gameObject);
             weapon.FrameEventEndOfTimeline();
             Play.Do("wait 1");
         }
         Assert.True(Engine.RunUntil(() => Play.Screen.Contains("Beast Power"), 10f), "no power lesson");
         Play.Do("Space", "wait 0.1");
         Gizmo shockwave = Engine.FindActive("GizmoShockwave(Clone)").GetComponent<Gizmo>();
-        foreach (Enemy enemy in Enemies()) Trigger(typeof(Gizmo), shockwave, enemy.gameObject);
+        foreach (Enemy enemy in Enemies()) Play.Touch(shockwave, enemy.gameObject);
         Assert.True(Engine.RunUntil(() => Engine.FindActive("btnSettings") != null, 20f), "wave 1 never started");
         Assert.Equal(1, WaveManager.instance.currentWave);
         return beast;
@@ -98,12 +97,5 @@ public class BeastTests
     static Enemy[] Enemies()
     {
         return GameObject.FindGameObjectsWithTag("Enemy").Select(g => g.GetComponent<Enemy>()).ToArray();
-    }
-
-    // The physics engine's part: the collider of `other` entered the trigger of `script`.
-    static void Trigger(Type declaringType, Component script, GameObject other)
-    {
-        declaringType.GetMethod("OnTriggerEnter2D", BindingFlags.NonPublic | BindingFlags.Instance)
-            .Invoke(script, new object[] { other.GetComponent<Collider2D>() });
     }
 }

@@ -82,24 +82,24 @@ public class MenuTests
     public static void GameHubScenario()
     {
         StartInHub("");
-        Click("btnShop");
+        Play.Click("btnShop");
         Assert.True(Open(MainShopUIManager.instance) && !BeastSelectOpen && !Open(SettingsUIManager.instance));
         Assert.Contains("Sharp Claws", Play.Screen);
-        Click("btnSettings");
+        Play.Click("btnSettings");
         Assert.True(Open(SettingsUIManager.instance) && !Open(MainShopUIManager.instance) && !BeastSelectOpen);
-        Click("btnBeasts");
+        Play.Click("btnBeasts");
         Assert.True(BeastSelectOpen && !Open(SettingsUIManager.instance) && !Open(MainShopUIManager.instance));
         Assert.DoesNotContain("Sharp Claws", Play.Screen);
 
-        Click("btnBuyCurrency");
+        Play.Click("btnBuyCurrency");
         Assert.True(Open(CurrencyShopUIManager.instance));
         Assert.Contains("btnPack2X", Play.Screen);
-        Click("btnClose");
+        Play.Click("btnClose");
         Assert.False(Open(CurrencyShopUIManager.instance));
 
         Play.Do("Escape", "wait 0.5");
         Assert.Contains("Exit BioBeasts?", Play.Screen);
-        Click("btnConfirmYes");
+        Play.Click("btnConfirmYes");
         Assert.True(Engine.QuitRequested);
         Play.NoExceptions();
     }
@@ -111,7 +111,7 @@ public class MenuTests
     {
         StartInHub(", \"beastHighScores\": { \"1\": 12345 }, \"serumInventory\": { \"1\": 2, \"2\": 0, \"3\": 5 }");
         BeastSelectUIManager select = BeastSelectUIManager.instance;
-        Click("BtnAvatarHazard(Clone)");
+        Play.Click("BtnAvatarHazard(Clone)");
         string screen = Play.Screen;
         Assert.Contains("Bio Hazard", screen);
         Assert.Contains("Power: Shockwave", screen);
@@ -121,7 +121,7 @@ public class MenuTests
         Assert.Equal(new[] { "2", "0", "5" }, new[] { select.textSerumHealth.text, select.textSerumStrength.text, select.textSerumReroll.text });
         Assert.StartsWith("BeastPreviewBioHazard", Preview());
 
-        Click("BtnAvatarSalamancer(Clone)");
+        Play.Click("BtnAvatarSalamancer(Clone)");
         screen = Play.Screen;
         Assert.Contains("Salamancer", screen);
         Assert.Equal("500", select.textUnlockPrice.text);
@@ -141,18 +141,18 @@ public class MenuTests
     {
         StartInHub(", \"BioBits\": 400");
         BeastData salamancer = BeastDataManager.instance.GetBeastDataByType(BeastManager.BeastType.Salamancer);
-        Click("BtnAvatarSalamancer(Clone)", "btnUnlock");
+        Play.Click("BtnAvatarSalamancer(Clone)", "btnUnlock");
         Assert.Contains("Unlock Salamancer", Play.Screen);
-        Click("btnConfirmYes");
+        Play.Click("btnConfirmYes");
         Assert.Contains("Not Enough BioBits!", Play.Screen);
-        Click("btnConfirmYes");
+        Play.Click("btnConfirmYes");
         Assert.True(Open(CurrencyShopUIManager.instance));
         Assert.Equal(400, PlayerManager.instance.totalBioBits);
         Assert.False(salamancer.isUnlocked);
-        Click("btnClose");
+        Play.Click("btnClose");
 
         PlayerManager.instance.totalBioBits += 200;
-        Click("btnUnlock", "btnConfirmYes");
+        Play.Click("btnUnlock", "btnConfirmYes");
         Assert.Equal(100, PlayerManager.instance.totalBioBits);
         Assert.True(salamancer.isUnlocked);
         Assert.True(BeastSelectUIManager.instance.panelBeastDetails.activeInHierarchy);
@@ -167,10 +167,10 @@ public class MenuTests
     public static void NormalScenario()
     {
         StartInHub(", \"beastUnlocks\": { \"2\": true }");
-        Click("BtnAvatarSalamancer(Clone)", "btnPlay");
+        Play.Click("BtnAvatarSalamancer(Clone)", "btnPlay");
         Assert.True(Open(PlayGameUIManager.instance));
         Assert.Equal("Salamancer", PlayGameUIManager.instance.textTitle.text);
-        Click("btnNormal");
+        Play.Click("btnNormal");
         Play.Do("wait 4");
         Assert.Equal(BeastManager.BeastType.Salamancer, GameManager.instance.activeBeastClass.beastType);
         Assert.Equal(Constants.Difficulty.Normal, GameManager.instance.currentDifficulty);
@@ -185,28 +185,28 @@ public class MenuTests
         StartInHub(", \"BioBits\": 200");
         PlayGameUIManager play = PlayGameUIManager.instance;
         BeastData hazard = BeastDataManager.instance.GetBeastDataByType(BeastManager.BeastType.BioHazard);
-        Click("btnPlay");
+        Play.Click("btnPlay");
         Assert.Equal(new[] { true, false, false, false }, Interactable(play));
-        Click("btnClose");
+        Play.Click("btnClose");
 
         hazard.difficultyComplete = Constants.Difficulty.Normal;  // a Normal win
-        Click("btnPlay");
+        Play.Click("btnPlay");
         Assert.Equal(new[] { true, true, false, false }, Interactable(play));
-        Click("btnClose");
+        Play.Click("btnClose");
 
         hazard.difficultyComplete = Constants.Difficulty.Hard;  // a Hard win
-        Click("btnPlay");
+        Play.Click("btnPlay");
         Assert.Equal(new[] { true, true, true, true }, Interactable(play));
-        Click("btnSurvival");
+        Play.Click("btnSurvival");
         Assert.Contains("Play Survival Mode?", Play.Screen);
-        Click("btnConfirmYes");
+        Play.Click("btnConfirmYes");
         Assert.Contains("Not Enough BioBits!", Play.Screen);
-        Click("btnConfirmNo", "btnClose");
+        Play.Click("btnConfirmNo", "btnClose");
         Assert.Equal(200, PlayerManager.instance.totalBioBits);
         Assert.Null(GameManager.instance.activeBeastClass);
 
         PlayerManager.instance.totalBioBits += 100;
-        Click("btnPlay", "btnSurvival", "btnConfirmYes");
+        Play.Click("btnPlay", "btnSurvival", "btnConfirmYes");
         Play.Do("wait 4");
         Assert.Equal(50, PlayerManager.instance.totalBioBits);
         Assert.True(GameManager.instance.isSurvivalMode);
@@ -221,14 +221,14 @@ public class MenuTests
     public static void HubSettingsScenario()
     {
         StartInHub("");
-        Click("btnSettings");
+        Play.Click("btnSettings");
         Assert.Contains("Version 1.2.27", Play.Screen);
         Assert.True(SettingsUIManager.instance.panelBeastHubOnly.activeInHierarchy);
         Assert.Null(Engine.FindActive("btnGiveUp"));
-        Click("btnBeasts");
+        Play.Click("btnBeasts");
         Assert.False(Open(SettingsUIManager.instance));
 
-        Click("btnSettings", "btnHelpFAQ", "btnContactSupport", "btnOtherGames", "btnRate", "btnNews");
+        Play.Click("btnSettings", "btnHelpFAQ", "btnContactSupport", "btnOtherGames", "btnRate", "btnNews");
         Assert.Equal(5, Engine.OpenedUrls.Count);
         Assert.Equal("http://biobeasts.example/help/", Engine.OpenedUrls[0]);
         Assert.StartsWith("mailto:support@biobeasts.example?subject=BioBeasts%20Support&body=", Engine.OpenedUrls[1]);
@@ -237,15 +237,15 @@ public class MenuTests
         Assert.StartsWith("https://play.google.com/store/apps/details?id=", Engine.OpenedUrls[3]);
         Assert.Equal("http://biobeasts.example/tag/patch-notes/", Engine.OpenedUrls[4]);
 
-        Click("btnSystemInfo");
+        Play.Click("btnSystemInfo");
         Assert.True(NotificationUIManager.instance.layoutList[(int)NotificationUIManager.LayoutStyle.Style_SystemInfo].activeInHierarchy);
         Assert.Contains("Game Version: 1.2.27", Play.Screen);
-        Click("btnDisabler");
+        Play.Click("btnDisabler");
         Assert.False(Open(NotificationUIManager.instance));
 
-        Click("btnExitBioBeasts");
+        Play.Click("btnExitBioBeasts");
         Assert.Contains("Exit BioBeasts?", Play.Screen);
-        Click("btnConfirmYes");
+        Play.Click("btnConfirmYes");
         Assert.True(Engine.QuitRequested);
         Play.NoExceptions();
     }
@@ -256,13 +256,13 @@ public class MenuTests
     {
         StartInHub("");
         Assert.True(AudioManager.instance.isSoundEnabled && AudioManager.instance.isMusicEnabled);
-        Click("btnSettings", "toggleSound");
+        Play.Click("btnSettings", "toggleSound");
         Assert.False(AudioManager.instance.isSoundEnabled);
-        Click("toggleMusic");
+        Play.Click("toggleMusic");
         Assert.False(AudioManager.instance.isMusicEnabled);
-        Click("toggleSound");
+        Play.Click("toggleSound");
         Assert.True(AudioManager.instance.isSoundEnabled);
-        Click("toggleSound");
+        Play.Click("toggleSound");
         Play.NoExceptions();
     }
 
@@ -272,7 +272,7 @@ public class MenuTests
         Restart();
         Assert.False(AudioManager.instance.isSoundEnabled);
         Assert.False(AudioManager.instance.isMusicEnabled);
-        Click("btnSettings");
+        Play.Click("btnSettings");
         Assert.True(SettingsUIManager.instance.toggleSound.isOn && SettingsUIManager.instance.toggleMusic.isOn);
         Play.NoExceptions();
     }
@@ -286,15 +286,15 @@ public class MenuTests
     {
         StartInHub(", \"BioBits\": 2000", dailyReward: DateTime.Now.AddDays(-2).ToString("O"));
         Assert.Contains("Plink found", Play.Screen);
-        Click("btnClose");
+        Play.Click("btnClose");
 
         UnityEngine.Purchasing.StandInStore.ApproveNextPurchase();
-        Click("btnBuyCurrency", "btnPack2X", "btnWatchAd", "btnClose");
-        Click("BtnAvatarSalamancer(Clone)", "btnUnlock", "btnConfirmYes");
-        Click("btnSerumReroll", "btnConfirmYes");
-        Click("btnShop");
-        Click("btnBuyMutation", "btnConfirmYes");
-        Click("btnSettings", "toggleSound");
+        Play.Click("btnBuyCurrency", "btnPack2X", "btnWatchAd", "btnClose");
+        Play.Click("BtnAvatarSalamancer(Clone)", "btnUnlock", "btnConfirmYes");
+        Play.Click("btnSerumReroll", "btnConfirmYes");
+        Play.Click("btnShop");
+        Play.Click("btnBuyMutation", "btnConfirmYes");
+        Play.Click("btnSettings", "toggleSound");
         Assert.True(PlayerManager.instance.has2xBioBitsMultiplier);
         Assert.Equal(1, PlayerManager.instance.dailyAdCount);
 
@@ -368,18 +368,8 @@ public class MenuTests
     static void Restart()
     {
         Play.Start(saveFolder: Environment.GetEnvironmentVariable("PERSISTENT_DATA_PATH"));
-        Click("btnPlay");
+        Play.Click("btnPlay");
         Assert.True(Engine.RunUntil(() => BeastSelectOpen && !LoadingDoorsUIManager.instance.interfaceDisabled, 10f), "hub never opened\n" + Play.Screen);
-    }
-
-    // Clicks each, failing if it isn't there to click, and lets a frame pass.
-    static void Click(params string[] names)
-    {
-        foreach (string name in names)
-        {
-            Assert.True(Engine.FindActive(name) != null, "nothing active named " + name + "\n" + Play.Screen);
-            Play.Do("click " + name);
-        }
     }
 
     static bool Open(UnityEngine.Component manager) { return manager.gameObject.activeInHierarchy; }

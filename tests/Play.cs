@@ -1,6 +1,8 @@
 using System;
 using System.IO;
+using System.Reflection;
 using StandIn;
+using UnityEngine;
 using Xunit;
 
 // Starts the game as the host does (boot scene, then Main) and drives it with the host's typed commands.
@@ -24,17 +26,29 @@ public static class Play
         Engine.PaceToRealTime = false;
     }
 
-    // Restarts the game on the same save, as a second start of the host would.
-    public static void Restart()
-    {
-        Isolated.Run(typeof(Play), nameof(Nothing));
-    }
-
-    public static void Nothing() { }
-
     public static void Do(params string[] commands)
     {
         foreach (string command in commands) Program.Command(command);
+    }
+
+    // Clicks each, failing if it isn't there to click, and lets a frame pass.
+    public static void Click(params string[] names)
+    {
+        foreach (string name in names)
+        {
+            Assert.True(Engine.FindActive(name) != null, "nothing active named " + name + "\n" + Screen);
+            Do("click " + name);
+        }
+    }
+
+    // The physics engine's part: the collider of `other` entered the trigger of `trigger` (the OnTriggerEnter2D
+    // of its nearest class that has one).
+    public static void Touch(Component trigger, GameObject other)
+    {
+        Type type = trigger.GetType();
+        MethodInfo enter;
+        while ((enter = type.GetMethod("OnTriggerEnter2D", BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly)) == null) type = type.BaseType;
+        enter.Invoke(trigger, new object[] { other.GetComponent<Collider2D>() });
     }
 
     public static string Screen { get { return Engine.Screen(); } }

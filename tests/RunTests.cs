@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using StandIn;
 using UnityEngine;
 using Xunit;
@@ -418,7 +417,7 @@ public class RunTests
         Play.Do("click " + button);
         BeastWeapon weapon = Made(Constants.ObjectTag.BeastWeapon, () => GameManager.instance.activeBeastClass.FrameEventCreateWeapon())
             .GetComponent<BeastWeapon>();
-        Touch(weapon, target);
+        Play.Touch(weapon, target);
         if (weapon.gameObject.activeSelf) weapon.FrameEventEndOfTimeline();
     }
 
@@ -428,7 +427,7 @@ public class RunTests
         Assert.True(Engine.RunUntil(() => Target() != null, 10f), "no enemy");
         GameObject enemy = Target();
         GameObject weapon = Made(Constants.ObjectTag.EnemyWeapon, () => enemy.GetComponent<Enemy>().FrameEventCreateWeapon());
-        Touch(weapon.GetComponent<EnemyWeapon>(), GameManager.instance.activeBeastObject);
+        Play.Touch(weapon.GetComponent<EnemyWeapon>(), GameManager.instance.activeBeastObject);
         Play.Do("wait 1");
     }
 
@@ -438,13 +437,5 @@ public class RunTests
         GameObject[] before = GameObject.FindGameObjectsWithTag(tag.ToString());
         make();
         return GameObject.FindGameObjectsWithTag(tag.ToString()).First(go => !before.Contains(go));
-    }
-
-    static void Touch(Component trigger, GameObject other)
-    {
-        Type type = trigger.GetType();
-        while (type.GetMethod("OnTriggerEnter2D", BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly) == null) type = type.BaseType;
-        type.GetMethod("OnTriggerEnter2D", BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly)
-            .Invoke(trigger, new object[] { other.GetComponent<Collider2D>() });
     }
 }

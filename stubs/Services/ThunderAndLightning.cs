@@ -1,5 +1,5 @@
 // Stand-in for the two base types of the lightning effect library (DigitalRuby.ThunderAndLightning) that the game's
-// LightningManager builds on. Nothing is drawn: a bolt is written to the log and kept in lastBolt.
+// LightningManager builds on. Nothing is drawn: a bolt is written to the log.
 // The base has no Awake, so LightningManager's own public Awake is the one the engine calls.
 using UnityEngine;
 
@@ -13,12 +13,8 @@ namespace DigitalRuby.ThunderAndLightning
 
     public class LightningBoltPrefabScriptBase : MonoBehaviour
     {
-        // The last bolt created, for tests.
-        public LightningBoltParameters lastBolt { get; private set; }
-
         public virtual void CreateLightningBolt(LightningBoltParameters parameters)
         {
-            lastBolt = parameters;
             Debug.Log("Lightning bolt from " + parameters.Start + " to " + parameters.End);
         }
 

@@ -42,11 +42,8 @@ namespace StandIn
         // Every exception a script threw into the engine (life-cycle calls, coroutines, clicks), which Unity would log.
         public static readonly List<Exception> Exceptions = new List<Exception>();
 
-        public static int Seed { get; private set; }
-
         public static void SetSeed(int seed)
         {
-            Seed = seed;
             UnityEngine.Random.Seed(seed);
         }
 
@@ -54,7 +51,6 @@ namespace StandIn
 
         private static readonly Dictionary<string, Action> _scenes = new Dictionary<string, Action>();
         private static string _pendingScene;
-        private static AsyncOperation _pendingSceneOperation;
 
         public static void RegisterScene(string name, Action build)
         {
@@ -82,11 +78,9 @@ namespace StandIn
             }
         }
 
-        internal static AsyncOperation RequestScene(string name)
+        internal static void RequestScene(string name)
         {
             _pendingScene = name;
-            _pendingSceneOperation = new AsyncOperation();
-            return _pendingSceneOperation;
         }
 
         private static void ProcessPendingScene()
@@ -94,11 +88,8 @@ namespace StandIn
             while (_pendingScene != null)
             {
                 string name = _pendingScene;
-                AsyncOperation op = _pendingSceneOperation;
                 _pendingScene = null;
-                _pendingSceneOperation = null;
                 SwapScene(name);
-                op._isDone = true;
             }
         }
 

@@ -70,10 +70,5 @@ namespace UnityEngine
         {
             Coroutines.Stop(this, routine);
         }
-
-        public void StopAllCoroutines()
-        {
-            Coroutines.StopAll(this);
-        }
     }
 }

@@ -11,10 +11,5 @@ namespace UnityEngine.SceneManagement
         {
             Engine.RequestScene(sceneName);
         }
-
-        public static AsyncOperation LoadSceneAsync(string sceneName)
-        {
-            return Engine.RequestScene(sceneName);
-        }
     }
 }
