@@ -36,9 +36,9 @@ public class BeastCarnaxJr : Beast
 	{
 		base.BeastPower();
 		isPowerActive = true;
-		// The mask is updated before charges are refilled, so it receives the count left from the
-		// previous use (zero after OnEnable).
-		BattleControlsUIManager.instance.UpdateBeastPowerButtonMask(1f, _powerCharges);
+		// The mask is updated before charges are refilled, so it is given the count this use
+		// grants.
+		BattleControlsUIManager.instance.UpdateBeastPowerButtonMask(1f, Power_Charges_Per_Use);
 
 		GameObject beastWeapon = GizmoManager.instance.CreateGizmo(GizmoManager.GizmoType.CarnaxJrAura);
 		MapManager.instance.ParentObjectToLoaderAtBeast(beastWeapon, MapManager.MapLoader.Gizmo);

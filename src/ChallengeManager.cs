@@ -305,8 +305,8 @@ public class ChallengeManager : MonoBehaviour
             Constants.Difficulty highestDifficulty = BeastDataManager.instance.GetHighestDifficultyUnlocked();
 
             // The Insane roll comes first and gets its own 15% chance. If it fails, Hard gets a
-            // separate 35% roll. If both fail, the difficulty set on an earlier draw is left
-            // unchanged.
+            // separate 35% roll. If both fail, it needs no difficulty, whatever an earlier draw
+            // set.
             if (highestDifficulty >= Constants.Difficulty.Insane
                 && EpicRandom.Range(1, 100) <= Percent_Chance_For_Insane_Challenge)
             {
@@ -316,6 +316,10 @@ public class ChallengeManager : MonoBehaviour
                 && EpicRandom.Range(1, 100) <= Percent_Chance_For_Hard_Challenge)
             {
                 newChallenge.difficultyRequired = Constants.Difficulty.Hard;
+            }
+            else
+            {
+                newChallenge.difficultyRequired = Constants.Difficulty.None;
             }
         }
 

@@ -127,12 +127,18 @@ public class ChallengesUIManager : MonoBehaviour
         panelBioBits.SetActive(false);
     }
 
+    private void OnDestroy()
+    {
+        BeastSelectUIManager.onClickChallenges -= HandleClick_BeastSelect_Challenges;
+    }
+
     private void Update()
     {
         if (Input.GetKeyDown(KeyCode.Escape))
         {
-            // Escape closes only the full window, not the embedded view without a background.
-            if(_showBackgroundUI)
+            // Escape closes only the full window, not the embedded view without a background, and
+            // like the close button waits for the completion animations and their save.
+            if(_showBackgroundUI && btnClose.interactable)
                 Close();
         }
     }

@@ -48,6 +48,13 @@ public class ComboUIManager : MonoBehaviour
 		Open ();
 	}
 
+	void OnDestroy ()
+	{
+		Beast.onComboChange -= HandleEvent_Beast_ComboChange;
+		GameManager.onEndGameCleanup -= HandleEvent_GameManager_EndGameCleanup;
+		LoadingDoorsUIManager.onLoad_NewGame -= HandleLoad_NewGame;
+	}
+
 	public void Start ()
 	{
 		// Captured before any pulse, so the pulse always returns to this resting scale rather than
@@ -68,6 +75,9 @@ public class ComboUIManager : MonoBehaviour
 	public void Close ()
 	{
 		ResetText ();
+		// Deactivating stops a running pulse, so its flag and scale are reset here.
+		_isPulsing = false;
+		ResetScale ();
 		gameObject.SetActive (false);
 	}
 	#endregion
@@ -131,9 +141,9 @@ public class ComboUIManager : MonoBehaviour
 		while (elapsedTime < Pulse_Duration / 2f) {
 			elapsedTime += Time.deltaTime;
 
-			// Peaks near half of the increase: at 0.125s, 0.125 / 0.25 * 0.1 = 0.05, so x and y
-			// reach about 1.05 on a scale of 1.
-			var scaleIncrease = elapsedTime / Pulse_Duration * Pulse_Scale_Increase;
+			// Peaks at the full increase: at 0.125s, 0.125 / 0.125 * 0.1 = 0.1, so x and y
+			// reach 1.1 on a scale of 1.
+			var scaleIncrease = elapsedTime / (Pulse_Duration / 2f) * Pulse_Scale_Increase;
 			scaleIncrease = Mathf.Clamp (scaleIncrease, 0f, Pulse_Scale_Increase);
 			scaleVector.x = scaleIncrease;
 			scaleVector.y = scaleIncrease;
@@ -148,9 +158,9 @@ public class ComboUIManager : MonoBehaviour
 		while (elapsedTime < Pulse_Duration / 2f) {
 			elapsedTime += Time.deltaTime;
 
-			// Mirrors the rise: starts at 0.1 and falls toward 0.05 after 0.125s, then the snap
-			// below restores the base scale.
-			var scaleIncrease = Pulse_Scale_Increase - elapsedTime / Pulse_Duration * Pulse_Scale_Increase;
+			// Mirrors the rise: starts at 0.1 and falls to 0 after 0.125s, then the snap below
+			// restores the base scale.
+			var scaleIncrease = Pulse_Scale_Increase - elapsedTime / (Pulse_Duration / 2f) * Pulse_Scale_Increase;
 			scaleIncrease = Mathf.Clamp (scaleIncrease, 0f, Pulse_Scale_Increase);
 			scaleVector.x = scaleIncrease;
 			scaleVector.y = scaleIncrease;

@@ -72,6 +72,11 @@ public class CurrencyShopUIManager:MonoBehaviour
 		Close ();
 	}
 
+	void OnDestroy(){
+		GameHubUIManager.onClickBuyCurrency -= HandleClick_GameHub_BuyCurrency;
+		PlayerManager.onBioBitsUpdate -= HandleEvent_PlayerManager_BioBitsUpdate;
+	}
+
 	void Start(){
 		UpdateBioBits (PlayerManager.instance.totalBioBits);
 	}

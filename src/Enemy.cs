@@ -26,7 +26,8 @@ public abstract class Enemy : MonoBehaviour
     public float maxHealth
     {
         // The stored value is unscaled and the difficulty multiplier is applied on every read.
-        // Setters like maxHealth *= x therefore compound on the raw value, not the scaled one.
+        // A compound assignment like maxHealth *= x would store the scaled value, so upgrades
+        // scale _maxHealth.
         get { return _maxHealth * DifficultyHelper.GetEnemyHealthMultiplier(); }
         set { _maxHealth = value; }
     }
@@ -655,7 +656,7 @@ public abstract class Enemy : MonoBehaviour
     /// </summary>
     private IEnumerator DefaultKnockbackMotionRoutine(float knockbackDistance)
     {
-        yield return StartCoroutine(CustomKnockbackMotionRoutine(knockbackDistance));
+        yield return CustomKnockbackMotionRoutine(knockbackDistance);
 
         DefaultPostknockbackAction();
     }
@@ -896,7 +897,7 @@ public abstract class Enemy : MonoBehaviour
         }
 
         _upgrades.Add(upgrade);
-        maxHealth *= upgrade.healthMultiple;
+        _maxHealth *= upgrade.healthMultiple;
         health = maxHealth;
         AddStatusEffect(upgrade.statusEffect);
     }
@@ -1085,7 +1086,7 @@ public abstract class Enemy : MonoBehaviour
             _poisonDamage = dpsPerTick;
         }
 
-        if (durationSeconds > _poisonTickCount)
+        if (ticksPerSecond > _poisonTickCount)
         {
             _poisonTickCount = Mathf.RoundToInt(durationSeconds / Damage_Over_Time_Tick_Rate);
             _poisonTickTime = 0.0f;
@@ -1128,7 +1129,7 @@ public abstract class Enemy : MonoBehaviour
             _burningDamage = dpsPerTick;
         }
 
-        if (durationSeconds > _burningTickCount)
+        if (ticksPerSecond > _burningTickCount)
         {
             _burningTickCount = Mathf.RoundToInt(durationSeconds / Damage_Over_Time_Tick_Rate);
             _burningTickTime = 0.0f;

@@ -103,7 +103,7 @@ public class EnemyChopper : Enemy
 					knockbackMultiplier = _realKnockbackMultiplier;
 					_hasFinishedOrbit = true;
 					// Suck immunity only lasts for the orbit. This removes it from the list, and
-					// nothing here adds it back on respawn.
+					// InitStats adds it back when the pool enables the chopper again.
 					_statusImmunities.Remove(StatusEffect.Suck);
 				}
 			}
@@ -123,7 +123,7 @@ public class EnemyChopper : Enemy
 		// While knockback is disabled we play a hurt pause in place instead of being pushed.
 		if(knockbackMultiplier > 0f)
 		{
-			yield return StartCoroutine(base.CustomKnockbackMotionRoutine(knockbackDistance));
+			yield return base.CustomKnockbackMotionRoutine(knockbackDistance);
 		}
 		else
 		{

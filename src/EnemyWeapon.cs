@@ -65,6 +65,11 @@ public abstract class EnemyWeapon : MonoBehaviour
 	
 	private void HandleEvent_WaveManager_LastEnemyKilled()
 	{
+		if (isKeptOnWaveOver)
+		{
+			return;
+		}
+		
 		ParticleManager.instance.CreateParticleOnObject(destroyedParticleType, gameObject, MapManager.MapLoader.High);
 		
 		ObjectPool.Recycle<EnemyWeapon>(this);

@@ -50,7 +50,8 @@ public class EpicButton : MonoBehaviour, IPointerClickHandler, IPointerDownHandl
 	private Dictionary<IntParams, int> _intParams;
 	
 	/// <summary>
-	/// Shared by every button in the scene. Only SetGroup adds to these lists.
+	/// Shared by every button in the scene. Only SetGroup adds to these lists, and OnDestroy
+	/// takes a button out.
 	/// </summary>
 	private static Dictionary<BtnGroups, List<EpicButton>> _btnGroups = new Dictionary<BtnGroups, List<EpicButton>>();
 
@@ -157,6 +158,17 @@ public class EpicButton : MonoBehaviour, IPointerClickHandler, IPointerDownHandl
 	private void OnDisable()
 	{
 		selectedInGroup = false;
+	}
+
+	/// <summary>
+	/// A destroyed button leaves its group, so the group's loops never reach it.
+	/// </summary>
+	private void OnDestroy()
+	{
+		if (_btnGroups.ContainsKey(_groupId))
+		{
+			_btnGroups[_groupId].RemoveAll(btn => btn == this);
+		}
 	}
 	
 	private void OnApplicationFocus(bool focused)

@@ -286,6 +286,7 @@ public class GameManager : MonoBehaviour
     public void CreateBeastInstance()
     {
         //  Destroy the old Beast instance first - this is important!
+        Destroy(activeBeastObject);
         activeBeastObject = null;
         Resources.UnloadUnusedAssets();
 

@@ -37,7 +37,7 @@ public class GizmoShockwave : Gizmo {
 		if (_beastScript == null) {
 			return;
 		}
-		enemy.TakeDamage(shockwaveDamage, shockwaveKnockback, 0f, true, true, true, true, false, AudioManager.instance.genericEnemyCritClip, AudioManager.instance.genericEnemyCritClip);
+		enemy.TakeDamage(shockwaveDamage, shockwaveKnockback, 0f, true, true, true, true, false, AudioManager.instance.GetRandomEnemyHitClip(), AudioManager.instance.genericEnemyCritClip);
 	}
 
 	protected override void InteractWithEnemyWeaponOnEnter(EnemyWeapon enemyWeapon) {

@@ -56,7 +56,9 @@ public class GizmoWeaknessPool : Gizmo {
 
 	protected override void InteractWithEnemyOnEnter(Enemy enemy) {
 		base.InteractWithEnemyOnEnter(enemy);
-		// Weakness is applied even while the pool is closed.
-		enemy.ApplyWeakness(Weakness_Debuff_Duration);
+		// Weakness is applied only while the pool is open.
+		if (_currentDuration > 0f) {
+			enemy.ApplyWeakness(Weakness_Debuff_Duration);
+		}
 	}
 }

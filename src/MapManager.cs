@@ -74,10 +74,14 @@ public class MapManager : MonoBehaviour
         get { return _isShaking; }
         set
         {
-            // Starting a shake restarts the timer. Stopping one snaps the map back to the position
-            // captured in Awake, so a shake never leaves a lasting offset.
+            // Starting a shake restarts the timer, and the first one keeps the map's rest position.
+            // Stopping one snaps the map back to it, so a shake never leaves a lasting offset.
             if (value)
             {
+                if (!_isShaking)
+                {
+                    _startPosition = this.gameObject.transform.position;
+                }
                 _currentShakeTime = 0;
             }
             else
@@ -572,7 +576,7 @@ public class MapManager : MonoBehaviour
         GameManager.onEndGameCleanup += HandleEvent_GameManager_EndGameCleanup;
         GameManager.onGameOver += HandleEvent_GameManager_GameOver;
 
-        // This is the rest position that shakes centre on and snap back to.
+        // The rest position that a shake snaps back to, until a shake starts from a new one.
         _startPosition = new Vector3(this.transform.position.x, this.transform.position.y, this.transform.position.z);
 
         // The map is fitted so its native height fills 70% of the camera's view height. For

@@ -149,6 +149,15 @@ public class NotificationUIManager : MonoBehaviour
 
         _tapAnywhereToClose = tapAnywhereToClose;
 
+		// A notice replaced without Close gives its focus object back first, so no stale object or
+		// parent is kept for this one.
+		if (_rectTransformFocusObject != null && _rectTransformOriginalParent != null)
+        {
+			_rectTransformFocusObject.SetParent(_rectTransformOriginalParent, true);
+        }
+		_rectTransformFocusObject = null;
+		_rectTransformOriginalParent = null;
+
 		if (focusObject != null)
         {
 			_rectTransformFocusObject = focusObject.GetComponent<RectTransform>();

@@ -31,6 +31,15 @@ public class OptionsUIManager : MonoBehaviour {
 		// Starts hidden. Static events still reach the handlers while the object is inactive.
 		Close();
 	}
+
+	private void OnDestroy()
+	{
+		SettingsUIManager.onClickGiveUp -= HandleClick_Settings_Quit;
+		LoadingDoorsUIManager.onLoad_NewGame -= HandleLoad_NewGame;
+		WaveManager.onWaveStart -= HandleEvent_WaveStart;
+		WaveManager.onLastEnemyKilled -= HandleEvent_Wave_LastEnemyKilled;
+		Beast.onDeath -= HandleEvent_Beast_Death;
+	}
 	
 	public void Open()
 	{

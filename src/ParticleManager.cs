@@ -52,6 +52,10 @@ public class ParticleManager : MonoBehaviour {
 		_loadedParticles                  = new Dictionary<ParticleType, GameObject>();
 	}
 	
+	void OnDestroy() {
+		GameManager.onEndGameCleanup -= HandleEvent_GameManager_EndGameCleanup;
+	}
+	
 #region Particle Spawning
 	
 	public void CreateParticlePool(ParticleType particleType, int poolSize) {

@@ -101,6 +101,10 @@ public class PlayerManager : MonoBehaviour {
 		SaveManager.onLoadSaveDataComplete += HandleEvent_SaveManager_LoadSaveDataComplete;
 	}
 	
+	void OnDestroy() {
+		SaveManager.onLoadSaveDataComplete -= HandleEvent_SaveManager_LoadSaveDataComplete;
+	}
+	
 	void HandleEvent_SaveManager_LoadSaveDataComplete (SaveBlob saveBlob)
 	{
 		totalBioBits = saveBlob.totalBioBits;

@@ -55,6 +55,15 @@ public class PopupUIManager : MonoBehaviour
 		imageDisabler.SetActive(false);
 	}
 
+	void OnDestroy()
+	{
+		Enemy.onDeath 		-= HandleEvent_Enemy_Death;
+		Enemy.onTakeDamage 	-= HandleEvent_Enemy_TakeDamage;
+		Enemy.onCrit		-= HandleEvent_Enemy_Crit;
+		Beast.onRampageEnd	-= HandleEvent_Beast_Rampage;
+		GameManager.onEndGameCleanup -= HandleEvent_GameManager_EndGameCleanup;
+	}
+
 	public void CreatePopup(PopupParams popupParams)
 	{
 		GameObject popupPrefab = GetPopupPrefab(popupParams.popupType);

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -58,7 +59,8 @@ public class StatusEffectBar : MonoBehaviour
         // Rebuilds from scratch, so each call leaves only the current effects.
         EpicUtils.DestroyAllChildren(gameObject);
 
-        var totalIcons = _enemy.currentStatusEffects.Count;
+        // Only effects with an icon are drawn, so only they are counted.
+        var totalIcons = _enemy.currentStatusEffects.Count(status => StatusEffectManager.instance.GetIconById(status) != null);
         if (totalIcons == 0)
         {
             return;
@@ -69,7 +71,7 @@ public class StatusEffectBar : MonoBehaviour
         const float stepOver = 1.0f;
         // Centers the row: 4 icons start at -1.5 (-1.5, -0.5, 0.5, 1.5); 3 icons start at -1 (-1,
         // 0, 1).
-        var isEven = _enemy.currentStatusEffects.Count % 2 == 0;
+        var isEven = totalIcons % 2 == 0;
 
         if (isEven)
         {
@@ -84,7 +86,7 @@ public class StatusEffectBar : MonoBehaviour
         foreach (var status in _enemy.currentStatusEffects)
         {
             var icon = StatusEffectManager.instance.GetIconById(status);
-            // Skipped icons do not advance u, so the row closes up but is then off center.
+            // Skipped icons do not advance u and are not counted above, so the row closes up centered.
             if (icon == null)
             {
                 continue;

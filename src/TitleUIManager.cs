@@ -40,12 +40,17 @@ public class TitleUIManager : MonoBehaviour
 		Open();
 	}
 
+	void OnDestroy()
+	{
+		SaveManager.onSavingNowOk -= HandleEvent_SaveManager_SavingNowOk;
+	}
+
 	void Update()
 	{
 		// Press space
-		if (Input.GetKeyDown(KeyCode.Space))
+		if (Input.GetKeyDown(KeyCode.Space) && btnPlay.interactable)
 		{
-			// Calls the handler directly, so Space does not check btnPlay.interactable.
+			// Calls the handler directly, behind the same gate as the Play button.
 			ClickPlay(btnPlay);
 		}
 	}

@@ -203,8 +203,7 @@ public class WaveOverUIManager : MonoBehaviour
             Mutation mutation = selectedBtn.GetMutationParam();
             mutation.DoConfirmActions();
         } else {
-            //we went past the final mutation, close without selecting a mutation
-            instance.SlideOutAllPanels();
+            //we went past the final mutation, close without selecting a mutation (the slide-out below)
         }
 
         //Close the Serums menu

@@ -45,6 +45,14 @@ public class WaveProgressUIManager : MonoBehaviour {
         Close();
     }
 
+    void OnDestroy()
+    {
+        WaveManager.onWaveStart -= HandleEvent_WaveManager_WaveStart;
+        WaveManager.onWaveProgressChange -= HandleEvent_WaveManager_WaveProgressChange;
+        LoadingDoorsUIManager.onLoad_NewGame -= HandleLoad_NewGame;
+        GameManager.onGameOver -= HandleEvent_GameManager_GameOver;
+    }
+
     #endregion
 
     #region Public Functions
