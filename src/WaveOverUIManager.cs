@@ -203,7 +203,8 @@ public class WaveOverUIManager : MonoBehaviour
             Mutation mutation = selectedBtn.GetMutationParam();
             mutation.DoConfirmActions();
         } else {
-            //we went past the final mutation, close without selecting a mutation (the slide-out below)
+            //we went past the final mutation, close without selecting a mutation
+            instance.SlideOutAllPanels();
         }
 
         //Close the Serums menu

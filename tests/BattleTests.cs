@@ -21,6 +21,7 @@ public class BattleTests
 
     [Fact] public void TutorialWave() { Isolated.Run(GetType(), nameof(TutorialWaveScenario)); }
     [Fact] public void BattleWave() { Isolated.Run(GetType(), nameof(BattleWaveScenario)); }
+    [Fact] public void EnemyStatusEffects() { Isolated.Run(GetType(), nameof(EnemyStatusEffectsScenario)); }
 
     // ---- job 7: new-game load ----
 
@@ -142,8 +143,9 @@ public class BattleTests
     // ---- job 9: a battle wave ----
 
     // Wave 1 on Normal (Bio Hazard): the area's enemies spawn; each is attacked from its lane; a kill gives
-    // scrap and combo, and five quick kills a rampage; an enemy weapon takes a heart; no crit at crit chance
-    // 0, some at 20; the power only after its cooldown; the last death ends the wave.
+    // scrap and combo, and five quick kills a rampage; an enemy weapon takes a heart; a miss breaks the combo;
+    // no crit at crit chance 0, some at 20; the power only after its cooldown; the last death ends the wave,
+    // with the map back at its height after the shakes.
     public static void BattleWaveScenario()
     {
         NewGame("BtnAvatarHazard(Clone)", BeastManager.BeastType.BioHazard);
@@ -184,7 +186,7 @@ public class BattleTests
         Assert.All(hits, h => Assert.False(h.crit));
         int before = hits.Count;
         beast.isSerumStrengthActive = true;
-        bool powerUsed = false;
+        bool powerUsed = false, missed = false;
         while (waves.currentDeadEnemies < waves.enemiesToSpawnThisWave)
         {
             if (!powerUsed && BattleControlsUIManager.instance.btnBeastPower.interactable)
@@ -198,20 +200,57 @@ public class BattleTests
             Enemy enemy = Enemies()[0];
             Assert.Contains(enemy.enemyType, waves.currentArea.enemyTypes);
             Attack(ButtonFor(enemy), enemy);
+            if (!missed && beast.comboCount > 0)
+            {
+                Attack("F", null);
+                Assert.Equal(0, beast.comboCount);
+                missed = true;
+            }
         }
-        Assert.True(powerUsed);
+        Assert.True(powerUsed && missed);
         List<(int damage, bool crit)> serumHits = hits.Skip(before).ToList();
         Assert.Contains(serumHits, h => h.crit);
         Assert.All(serumHits, h => Assert.True(h.crit ? h.damage >= 304 : h.damage <= 168, h.ToString()));
 
         Assert.True(Engine.RunUntil(() => WaveOverUIManager.instance.gameObject.activeSelf, 3f), "no wave over");
+        Assert.Equal(1.664f, MapManager.instance.transform.localPosition.y, 3);
+        Play.NoExceptions();
+    }
+
+    // Poison and burning applied again with more ticks than are left run their new length; the weakness pool
+    // (Ebbing Pool's gizmo) weakens while it is open, not once it has closed after 10 s.
+    public static void EnemyStatusEffectsScenario()
+    {
+        NewGame("BtnAvatarHazard(Clone)", BeastManager.BeastType.BioHazard);
+        TapToStart();
+        ClearTutorial(false);
+        Assert.True(Engine.RunUntil(() => Enemies().Length > 0, 20f), "none spawned");
+        Enemy enemy = Enemies()[0];
+        // Ticks of 0.25 s: after 1.3 s two of the first 8 are left; the second 8 last past 2.3 s.
+        enemy.ApplyPoison(1f, 2f);
+        enemy.ApplyBurning(1f, 2f);
+        Play.Do("wait 1.3");
+        enemy.ApplyPoison(1f, 2f);
+        enemy.ApplyBurning(1f, 2f);
+        Play.Do("wait 1");
+        Assert.True(enemy.HasStatusEffect(Enemy.StatusEffect.Poison) && enemy.HasStatusEffect(Enemy.StatusEffect.Burning));
+        Play.Do("wait 1");
+        Assert.False(enemy.HasStatusEffect(Enemy.StatusEffect.Poison) || enemy.HasStatusEffect(Enemy.StatusEffect.Burning));
+
+        Gizmo pool = GameManager.instance.activeBeastClass.SpawnRandomWeaknessPools(1)[0].GetComponent<Gizmo>();
+        Play.Touch(pool, enemy.gameObject);
+        Assert.True(enemy.HasStatusEffect(Enemy.StatusEffect.Weak));
+        Play.Do("wait 10.5");
+        Assert.False(enemy.HasStatusEffect(Enemy.StatusEffect.Weak));
+        Play.Touch(pool, enemy.gameObject);
+        Assert.False(enemy.HasStatusEffect(Enemy.StatusEffect.Weak));
         Play.NoExceptions();
     }
 
     // ---- helpers ----
 
     // The attack key or button turns the beast and starts its attack; the attack's animation event makes the
-    // weapon, which touches the target; the weapon's timeline ends.
+    // weapon, which touches the target (none: a miss); the weapon's timeline ends.
     static void Attack(string command, Enemy target)
     {
         Beast beast = GameManager.instance.activeBeastClass;
@@ -222,7 +261,7 @@ public class BattleTests
         Assert.Contains("Attack", Triggers(beast.mainAnimator));
         beast.FrameEventCreateWeapon();
         BeastWeapon weapon = Active<BeastWeapon>().Single();
-        Play.Touch(weapon, target.gameObject);
+        if (target != null) Play.Touch(weapon, target.gameObject);
         weapon.FrameEventEndOfTimeline();
     }
 

@@ -11,7 +11,8 @@ public static class Play
     public static string SaveFolder;
 
     // timeService: whether the time service answers; else the game's request goes to a closed port.
-    public static void Start(bool timeService = true, string saveFolder = null)
+    // whileLoading: a command typed once the title shows, before the save has loaded.
+    public static void Start(bool timeService = true, string saveFolder = null, string whileLoading = null)
     {
         SaveFolder = saveFolder ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
         Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", SaveFolder);
@@ -22,6 +23,11 @@ public static class Play
         MainScene.Register();
         Engine.PaceToRealTime = true;
         Engine.LoadScene(MainScene.Boot);
+        if (whileLoading != null)
+        {
+            Assert.True(Engine.RunUntil(() => TitleUIManager.instance != null, 1f), "no title");
+            Do(whileLoading);
+        }
         Assert.True(Engine.RunUntil(() => TitleUIManager.instance != null && TitleUIManager.instance.btnPlay.interactable, 10f), "Play never enabled");
         Engine.PaceToRealTime = false;
     }

@@ -17,6 +17,7 @@ public class RunTests
     [Fact] public void NormalWinUnlocksHard() { Isolated.Run(GetType(), nameof(DifficultyUnlock)); }
     [Fact] public void ChallengesProgressInRun() { Isolated.Run(GetType(), nameof(Challenges)); }
     [Fact] public void GameOverReportsScoreAndRank() { Isolated.Run(GetType(), nameof(Leaderboard)); }
+    [Fact] public void SurvivalPastMutationsContinues() { Isolated.Run(GetType(), nameof(SurvivalPastMutations)); }
 
     // The last kill opens the wave-over screen; the next wave is in the next area, on its map, with three choices;
     // the final wave's last kill wins.
@@ -171,7 +172,7 @@ public class RunTests
     }
 
     // A Normal win records the difficulty; back through the shop to beast select, the unlock notice shows and Hard
-    // starts a Hard game.
+    // starts a Hard game, where an enemy's upgrade scales its health.
     public static void DifficultyUnlock()
     {
         FirstRun();
@@ -195,6 +196,14 @@ public class RunTests
         Play.Do("click btnHard");
         TapToStart();
         Assert.Equal(Constants.Difficulty.Hard, GameManager.instance.currentDifficulty);
+
+        // An upgrade multiplies the enemy's max health (Hard's multiplier included) once, and fills it.
+        Assert.True(Engine.RunUntil(() => Target() != null, 10f), "no enemy");
+        Enemy enemy = Target().GetComponent<Enemy>();
+        float maxHealth = enemy.maxHealth;
+        enemy.AddUpgrade(EnemyUpgrade.Health);
+        Assert.Equal(maxHealth * EnemyUpgrade.Health.healthMultiple, enemy.maxHealth, 3);
+        Assert.Equal(enemy.maxHealth, enemy.health, 3);
         Play.NoExceptions();
     }
 
@@ -253,6 +262,34 @@ public class RunTests
         Play.NoExceptions();
     }
 
+    // Survival from wave 12 on has no more mutations: the wave-over screen offers Continue, which starts the next
+    // wave once (of its two slide-outs, the first to close the window stops the other).
+    public static void SurvivalPastMutations()
+    {
+        FirstRun();
+        BeastDataManager.instance.GetBeastDataByType(BeastManager.BeastType.BioHazard).difficultyComplete = Constants.Difficulty.Hard;
+        PlayerManager.instance.totalBioBits += 250;
+        GiveUp();
+        NextRun("btnSurvival", "btnConfirmYes");
+        Assert.True(GameManager.instance.isSurvivalMode);
+        while (WaveManager.instance.currentWave < WaveManager.Survival_End_Mutations_Wave - 1)
+        {
+            PlayWave();
+            ToChoices();
+            Mutate(1);
+        }
+        PlayWave();
+        TapToStart();
+        Assert.True(Engine.RunUntil(() => !Dialog() && Play.Screen.Contains("Mutations Maxed") && WaveOverUIManager.instance.btnMutate.interactable, 30f), "no continue");
+        int starts = 0;
+        WaveManager.onWaveStart += wave => starts++;
+        Play.Click("btnMutate");
+        Play.Do("wait 10");
+        Assert.Equal(1, starts);
+        Assert.Equal(WaveManager.Survival_End_Mutations_Wave, WaveManager.instance.currentWave);
+        Play.NoExceptions();
+    }
+
     // ---- shared steps ----
 
     // A first start: Play on the title goes straight into a Normal game; tap to start, then the tutorial wave.
@@ -274,8 +311,9 @@ public class RunTests
         Dialogs(() => !NotificationUIManager.instance.gameObject.activeSelf);
     }
 
-    // From the game over, Continue to the hub, through its dialogs to beast select, Play, Normal, and the tutorial wave.
-    static void NextRun()
+    // From the game over, Continue to the hub, through its dialogs to beast select, Play, Normal (or the difficulty
+    // given), and the tutorial wave.
+    static void NextRun(params string[] difficulty)
     {
         Play.Do("click btnContinue");
         Func<bool> settled = () => !NotificationUIManager.instance.gameObject.activeSelf && !LoadingDoorsUIManager.instance.interfaceDisabled;
@@ -283,7 +321,8 @@ public class RunTests
         // The shop's lesson leaves the player in the shop: Beasts.
         if (!Clickable("BtnAvatarHazard(Clone)")) Play.Do("click btnBeasts");
         Dialogs(() => settled() && Clickable("BtnAvatarHazard(Clone)"));
-        Play.Do("click btnPlay", "wait 0.5", "click btnNormal");
+        Play.Do("click btnPlay", "wait 0.5");
+        Play.Click(difficulty.Length > 0 ? difficulty : new[] { "btnNormal" });
         TapToStart();
         PlayWave();
         Assert.Equal(1, WaveManager.instance.currentWave);

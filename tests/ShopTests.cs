@@ -226,6 +226,9 @@ public class ShopTests
         Assert.Contains("Use your Beast Power 5 times", screen);
         Assert.Contains("Make 3 escape attempts", screen);
 
+        // Escape waits for the completion, as the close button does.
+        Play.Do("Escape", "wait 0.2");
+        Assert.True(ChallengesUIManager.instance.gameObject.activeSelf);
         Assert.True(Engine.RunUntil(() => Engine.FindActive("btnReplace") != null, 15f), "completion never ended");
         Assert.Contains("Rank 2", Play.Screen);
         Assert.Contains("Gather 4,000 Scrap", Play.Screen);

@@ -17,11 +17,15 @@ public class StartUpTests
         Play.NoExceptions();
     }
 
-    // The time request fails and start-up goes on: the title still opens with Play enabled.
+    // The time request fails and start-up goes on: the title still opens with Play enabled. Space while
+    // the save loads starts nothing: the title waits for Play.
     public static void WithoutTimeService()
     {
-        Play.Start(timeService: false);
+        Play.Start(timeService: false, whileLoading: "Space");
         Assert.False(GameManager.instance.sessionTimeOK);
+        Play.Do("wait 3");
+        Assert.True(TitleUIManager.instance.gameObject.activeSelf);
+        Assert.True(GameManager.instance.activeBeastObject == null);
         Play.NoExceptions();
     }
 }
