@@ -646,11 +646,11 @@ public abstract class Beast : MonoBehaviour {
 	public void SpawnThornsAroundBeast() {
 		MapManager.Spawner targetSpawner = MapManager.Spawner.UpperLeft;
 		for (int i = 0; i < 4; i++) { // Spawn one in each direction
-			GameObject newPool = GizmoManager.instance.CreateGizmo(GizmoManager.GizmoType.Thorns);
-			newPool.transform.localPosition = MapManager.instance.GetSpawnLocalPosition(targetSpawner);
-			newPool.PlaceAtDistanceFromBeast(3.5f, Vector2.zero);
-			MapManager.instance.ParentObjectToLoader(newPool, MapManager.MapLoader.Low, newPool.transform.localPosition, Quaternion.identity, true);
-			newPool.FaceBeast();
+			GameObject newThorns = GizmoManager.instance.CreateGizmo(GizmoManager.GizmoType.Thorns);
+			newThorns.transform.localPosition = MapManager.instance.GetSpawnLocalPosition(targetSpawner);
+			newThorns.PlaceAtDistanceFromBeast(3.5f, Vector2.zero);
+			MapManager.instance.ParentObjectToLoader(newThorns, MapManager.MapLoader.Low, newThorns.transform.localPosition, Quaternion.identity, true);
+			newThorns.FaceBeast();
 
 			targetSpawner = MapManager.instance.GetNextLaneSpawner(targetSpawner);
 		}
@@ -767,7 +767,7 @@ public abstract class Beast : MonoBehaviour {
 		// Deactivate the Beast
 		areBeastTimersStopped = true;
 		comboCount = 0;
-		StartCoroutine(RotateDownRoutine(Rampage_Time_Limit));
+		StartCoroutine(RotateDownRoutine(0.3f));
 	}
 
 	public void DoLastEnemyKilledActions() {
@@ -853,7 +853,7 @@ public abstract class Beast : MonoBehaviour {
 			_shieldObject = GizmoManager.instance.CreateGizmo(GizmoManager.GizmoType.Shield);
 			MapManager.instance.ParentObjectToLoaderAtBeast(_shieldObject, MapManager.MapLoader.High);
 			// Parenting to the beast makes the shield follow it.
-			_shieldObject.gameObject.transform.SetParent(gameObject.transform, true);
+			_shieldObject.transform.SetParent(gameObject.transform, true);
 			_shieldDuration = duration;
 			AudioManager.instance.PlaySound(AudioManager.instance.shieldClip);
 		}
@@ -1192,7 +1192,7 @@ public abstract class Beast : MonoBehaviour {
 			// approximate Vector3 comparison then treats as equal.
 			while (transform.localPosition != cornerPosition) {
 				Vector2 beastPosition = new Vector2(transform.localPosition.x, transform.localPosition.y);
-				Vector3 newBeastPosition2D = (Vector3)Vector2.MoveTowards(beastPosition, cornerPosition, Time.deltaTime * speed);
+				Vector3 newBeastPosition2D = Vector2.MoveTowards(beastPosition, cornerPosition, Time.deltaTime * speed);
 				transform.localPosition = new Vector3(newBeastPosition2D.x, newBeastPosition2D.y, transform.localPosition.z);
 				// The walk speeds up by 10 units per second every second, starting from 5.
 				speed += 10f * Time.deltaTime;
@@ -1272,9 +1272,8 @@ public abstract class Beast : MonoBehaviour {
 	private IEnumerator WalkWobbleRoutine(Constants.BeastDirection direction) {
 		int angleMax = 0;
 		int angleMin = 0;
-		// Each half swing takes Attack_Delay, 0.06 s of real time, so 20 round trips last about
-		// 2.4 s.
-		float wobbleSpeed = Attack_Delay;
+		// Each half swing takes 0.06 s of real time, so 20 round trips last about 2.4 s.
+		float halfSwingDuration = 0.06f;
 		if (direction == Constants.BeastDirection.UpperLeft) {
 			angleMax = -142;
 			angleMin = -128;
@@ -1294,7 +1293,7 @@ public abstract class Beast : MonoBehaviour {
 			float percentComplete = 0f;
 			while (percentComplete < 1f) {
 				transform.rotation = Quaternion.Lerp(fromAngle, toAngle, percentComplete);
-				percentComplete = (Time.realtimeSinceStartup - startTime) / wobbleSpeed;
+				percentComplete = (Time.realtimeSinceStartup - startTime) / halfSwingDuration;
 				percentComplete = Mathf.Clamp(percentComplete, 0f, 1f);
 				yield return null;
 			}
@@ -1304,7 +1303,7 @@ public abstract class Beast : MonoBehaviour {
 			percentComplete = 0f;
 			while (percentComplete < 1f) {
 				transform.rotation = Quaternion.Lerp(fromAngle, toAngle, percentComplete);
-				percentComplete = (Time.realtimeSinceStartup - startTime) / wobbleSpeed;
+				percentComplete = (Time.realtimeSinceStartup - startTime) / halfSwingDuration;
 				percentComplete = Mathf.Clamp(percentComplete, 0f, 1f);
 				yield return null;
 			}

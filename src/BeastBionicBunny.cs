@@ -5,8 +5,7 @@ public class BeastBionicBunny : Beast
 {
 	public WeaponManager.BeastWeaponType berserkWeaponType;
 	/// <summary>
-	/// The coroutine waits on this constant, not on powerDuration from InitStats, so both must be
-	/// changed together.
+	/// The coroutine waits on this constant, and InitStats sets powerDuration from it.
 	/// </summary>
 	public const float Power_Duration = 5f;
 	public const float Power_Miss_Buffer = 0.20f;
@@ -16,7 +15,7 @@ public class BeastBionicBunny : Beast
 		maxHealth = 4;
 		startingDamage = 100f;
 		basePowerCooldown = 20f;
-		powerDuration = 5f;
+		powerDuration = Power_Duration;
 		knockback = 2f;
 	}
 

@@ -143,7 +143,7 @@ public abstract class BeastWeapon : MonoBehaviour {
 		if(enemy.health > 0 && beast.GetTotalMutationValue(Mutation.BehaviorType.KnockbackPercent) > 0) {
 			ParticleManager.instance.CreateParticle(
 				ParticleManager.ParticleType.KnockbackExplosion,
-				(Vector2)enemy.transform.localPosition, 0f, MapManager.MapLoader.High
+				enemy.transform.localPosition, 0f, MapManager.MapLoader.High
 			);
 		}
 		// Later enemies hit in the same use no longer count as first, so they cannot trigger

@@ -70,12 +70,10 @@ public class BeastWeaponFireball : BeastWeapon
         Vector3 towardsPosition = MapManager.instance.GetSpawnLocalPosition(_flyToward);
         Vector2 currentPosition = new Vector2(transform.localPosition.x, transform.localPosition.y);
         Vector2 forwardPosition = new Vector2(towardsPosition.x, towardsPosition.y);
-        Vector2 localTargetDirection = Vector2.MoveTowards(currentPosition, forwardPosition, step);
+        Vector2 newPosition = Vector2.MoveTowards(currentPosition, forwardPosition, step);
 
         // Only x and y move, and z keeps the current depth.
-        Vector3 position = new Vector3(localTargetDirection.x, localTargetDirection.y, transform.localPosition.z);
-
-        transform.localPosition = position;
+        transform.localPosition = new Vector3(newPosition.x, newPosition.y, transform.localPosition.z);
     }
 
     public override void CustomSpawnLogic()

@@ -86,10 +86,7 @@ public abstract class Enemy : MonoBehaviour
     {
         get
         {
-            float knockbackStun = _knockbackStun;
-
-            float difficultyStunMultiplier = DifficultyHelper.GetKnockbackStunMultiplier();
-            return knockbackStun * difficultyStunMultiplier;
+            return _knockbackStun * DifficultyHelper.GetKnockbackStunMultiplier();
         }
             
         set { _knockbackStun = value; }
@@ -349,15 +346,15 @@ public abstract class Enemy : MonoBehaviour
         const float Max_Added_Hit_Pause = 0.035f;
         const float Kill_Effect_Multiplier = 1.1f;
 
-        // These curves clamp at 100 and 600 damage. At 350 damage the shake is 0.625, the delay
+        // These curves clamp at 100 and 600 damage. At 350 damage the shake is 0.625, its duration
         // 0.3 and the pause 0.0325 s. A kill scales each by 1.1.
-        float shakeMultiplier = Mathf.InverseLerp(100, 600, damage) * 0.75f + 0.25f;
-        float delayMultiplier = Mathf.InverseLerp(100, 600, damage) * 0.2f + 0.2f;
+        float shakeMultiplier = Mathf.InverseLerp(100, 600, damage) * MapManager.Max_Added_Shake_Amount + MapManager.Min_Shake_Amount;
+        float shakeDuration = Mathf.InverseLerp(100, 600, damage) * MapManager.Max_Added_Shake_Duration + MapManager.Min_Shake_Duration;
         float pauseTime = Mathf.InverseLerp(100, 600, damage) * Max_Added_Hit_Pause + Min_Hit_Pause_Duration;
         if (health <= 0)
         {
             shakeMultiplier *= Kill_Effect_Multiplier;
-            delayMultiplier *= Kill_Effect_Multiplier;
+            shakeDuration *= Kill_Effect_Multiplier;
             pauseTime *= Kill_Effect_Multiplier;
         }
         // create regular hit particle
@@ -376,7 +373,7 @@ public abstract class Enemy : MonoBehaviour
         // A kill always shakes the map, even when the caller asked for no shake.
         if (canShake || health <= 0)
         {
-            MapManager.instance.Shake(shakeMultiplier, delayMultiplier, 0);
+            MapManager.instance.Shake(shakeMultiplier, shakeDuration, 0);
         }
 
         if (canPause)
@@ -389,7 +386,7 @@ public abstract class Enemy : MonoBehaviour
         if (clipToUse != null &&
             (!onlyPlaySoundOnDeath || health <= 0))
         {
-            AudioManager.instance.PlaySound(clipToUse, 0.6f, 0.9f, 0.75f, Kill_Effect_Multiplier);
+            AudioManager.instance.PlaySound(clipToUse, 0.6f, 0.9f, 0.75f, 1.1f);
         }
     }
 
@@ -573,7 +570,7 @@ public abstract class Enemy : MonoBehaviour
         {
             GameObject rocket = CreateWeapon(WeaponManager.EnemyWeaponType.TrackingMissile, weaponLoader, false, true);
             EnemyWeapon weaponScript = rocket.GetComponent<EnemyWeapon>();
-            weaponScript.isCounterClockwise = (EpicRandom.Range(0, 1) == 1) ? true : false;
+            weaponScript.isCounterClockwise = EpicRandom.Range(0, 1) == 1;
         }
 
         // either play death anim or recycle
@@ -1078,15 +1075,15 @@ public abstract class Enemy : MonoBehaviour
     {
         AddStatusEffect(StatusEffect.Poison);
 
-        float ticksPerSecond = Mathf.RoundToInt(durationSeconds / Damage_Over_Time_Tick_Rate);
-        float dpsPerTick = poisonTotalDamage / ticksPerSecond;
+        float tickCount = Mathf.RoundToInt(durationSeconds / Damage_Over_Time_Tick_Rate);
+        float damagePerTick = poisonTotalDamage / tickCount;
 
-        if (dpsPerTick > _poisonDamage)
+        if (damagePerTick > _poisonDamage)
         {
-            _poisonDamage = dpsPerTick;
+            _poisonDamage = damagePerTick;
         }
 
-        if (ticksPerSecond > _poisonTickCount)
+        if (tickCount > _poisonTickCount)
         {
             _poisonTickCount = Mathf.RoundToInt(durationSeconds / Damage_Over_Time_Tick_Rate);
             _poisonTickTime = 0.0f;
@@ -1121,15 +1118,15 @@ public abstract class Enemy : MonoBehaviour
     {
         AddStatusEffect(StatusEffect.Burning);
 
-        float ticksPerSecond = Mathf.RoundToInt(durationSeconds / Damage_Over_Time_Tick_Rate);
-        float dpsPerTick = burningTotalDamage / ticksPerSecond;
+        float tickCount = Mathf.RoundToInt(durationSeconds / Damage_Over_Time_Tick_Rate);
+        float damagePerTick = burningTotalDamage / tickCount;
 
-        if (dpsPerTick > _burningDamage)
+        if (damagePerTick > _burningDamage)
         {
-            _burningDamage = dpsPerTick;
+            _burningDamage = damagePerTick;
         }
 
-        if (ticksPerSecond > _burningTickCount)
+        if (tickCount > _burningTickCount)
         {
             _burningTickCount = Mathf.RoundToInt(durationSeconds / Damage_Over_Time_Tick_Rate);
             _burningTickTime = 0.0f;

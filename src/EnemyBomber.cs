@@ -105,7 +105,7 @@ public class EnemyBomber : Enemy
                                           * ((_currentBehaviorStepTime / Scale_Change_Duration));
 				transform.localScale = new Vector3(scale, scale, 1f);
 
-				gameObject.MoveTowardsPosition((Vector2)MapManager.instance.beastLocalPosition, Vector2.zero, Slow_Speed);
+				gameObject.MoveTowardsPosition(MapManager.instance.beastLocalPosition, Vector2.zero, Slow_Speed);
 
 				if(_currentBehaviorStepTime <= 0)
                 {
@@ -120,7 +120,7 @@ public class EnemyBomber : Enemy
             // Fly over
             case 4:
 			// Now we fly over the beast
-				gameObject.MoveTowardsPosition((Vector2)MapManager.instance.beastLocalPosition, Vector2.zero, Charge_Speed * 1.5f);
+				gameObject.MoveTowardsPosition(MapManager.instance.beastLocalPosition, Vector2.zero, Charge_Speed * 1.5f);
 
 				// Bombs drop only on the frame we reach the beast's exact position, and the step
 				// advances so they drop once.

@@ -24,7 +24,7 @@ public class EnemyDecoy : Enemy
 		scrapValue = 25;
 
 		// Attack
-		attackDelay = Knockback_Duration;
+		attackDelay = 0.15f;
 		attackRate = 1f;
 		attackRange = 3.5f;
 

@@ -60,7 +60,7 @@ public class EnemyHealth : Enemy
         {
             MoveTowardsBeast();
         }
-        else if (Vector2.Distance(transform.localPosition, MapManager.instance.GetSpawnLocalPosition(spawner)) < Spawn_Invincibility_Time + Mathf.Abs(laneOffset.x))
+        else if (Vector2.Distance(transform.localPosition, MapManager.instance.GetSpawnLocalPosition(spawner)) < 0.25f + Mathf.Abs(laneOffset.x))
         {
             Die(false);
         }

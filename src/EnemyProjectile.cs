@@ -40,8 +40,7 @@ public class EnemyProjectile : Enemy
             if (_currentWalkWaitTime <= 0)
             {
                 _isWalking = !_isWalking;
-                AnimationTrigger newAnimation = (_isWalking) ? AnimationTrigger.Move : AnimationTrigger.Idle;
-                TriggerAnimation(newAnimation);
+                TriggerAnimation((_isWalking) ? AnimationTrigger.Move : AnimationTrigger.Idle);
                 _currentWalkWaitTime = (_isWalking) ? Duration_Walk_Seconds : Duration_Wait_Seconds;
             }
 

@@ -27,15 +27,15 @@ public class EnemyWeaponTrackingMissile : EnemyWeapon
 		_hasStartedOrbit = false;
 		_hasFinishedOrbit = false;
 		// Lane crossings before the dive; Hard and harder raise the upper bound from 3 to 4.
-		_laneIntersectCount = (int) EpicRandom.Range(2, 3);
+		_laneIntersectCount = EpicRandom.Range(2, 3);
 		
         if (GameManager.instance.currentDifficulty == Constants.Difficulty.Hard)
 		{
-			_laneIntersectCount = (int)EpicRandom.Range(2, 4);
+			_laneIntersectCount = EpicRandom.Range(2, 4);
 		}
 		else if (GameManager.instance.currentDifficulty >= Constants.Difficulty.Insane)
 		{
-			_laneIntersectCount = (int)EpicRandom.Range(2, 4);
+			_laneIntersectCount = EpicRandom.Range(2, 4);
 		}
 		
 		_moveTo = gameObject.GetPointAtDistanceFromBeast(Orbiting_Radius, Vector2.zero);
