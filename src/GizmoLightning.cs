@@ -34,7 +34,7 @@ public class GizmoLightning : Gizmo
 		// Collider stays off until 0.02 s after enable, so enemies are hit only from then on.
 		_collider.enabled = false;
 		
-		StartCoroutine(DestroySelf());
+		StartCoroutine(StrikeRoutine());
 	}
 	
 	#endregion
@@ -52,7 +52,7 @@ public class GizmoLightning : Gizmo
 		}
 	}
 	
-	private IEnumerator DestroySelf()
+	private IEnumerator StrikeRoutine()
 	{
 		yield return new WaitForSeconds(.02f);
 		
@@ -60,10 +60,10 @@ public class GizmoLightning : Gizmo
 		
 		// The bolt starts at the top of the screen on the strike's side: x > 0 picks 65 to 100% of
 		// screen width, otherwise 0 to 35%.
-		float width = transform.position.x > 0 ?
+		float screenWidthFraction = transform.position.x > 0 ?
 			EpicRandom.Range(.65f, 1f) :
 			EpicRandom.Range(0f , .35f);
-		Vector3 topScreenPoint = new Vector3(Screen.width * width, Screen.height, 0);
+		Vector3 topScreenPoint = new Vector3(Screen.width * screenWidthFraction, Screen.height, 0);
         Vector3 topWorldPoint = Camera.main.ScreenToWorldPoint(topScreenPoint);
 		// Replaces z with the strike's own z so source and destination share a plane.
 		topWorldPoint = new Vector3(topWorldPoint.x, topWorldPoint.y, transform.position.z);

@@ -50,7 +50,6 @@ public class GizmoOrbiterSlow : Gizmo {
 	/// Slow strength comes only from its own upgrade; mastery adds nothing here.
 	/// </summary>
 	private float GetSlow() {
-		var _beastScript = GameManager.instance.activeBeastClass;
-		return _beastScript.GetTotalMutationValue(Mutation.BehaviorType.OrbiterSlowPercent);
+		return GameManager.instance.activeBeastClass.GetTotalMutationValue(Mutation.BehaviorType.OrbiterSlowPercent);
 	}
 }

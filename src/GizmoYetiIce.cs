@@ -21,9 +21,7 @@ public class GizmoYetiIce : Gizmo {
 		// The angle grows without bound; Euler wraps it, though float precision drops over long
 		// life.
 		_zRotation += Rotation_Degrees_Per_Second * Time.deltaTime;
-		var rotation = new Vector3(0f, 0f, _zRotation);
-		var quaternion = Quaternion.Euler(rotation);
-		gameObject.transform.localRotation = quaternion;
+		gameObject.transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, _zRotation));
 	}
 
 	protected override void InteractWithEnemyOnEnter(Enemy enemy) {

@@ -73,7 +73,7 @@ public class MutationMaxHealthCrit : Mutation
     {
         return new List<float>
         {
-            1,
+            Base_Max_Health,
             20
         };
     }
@@ -85,7 +85,7 @@ public class MutationMaxHealthCrit : Mutation
     {
         return new List<float>
         {
-            0.2f,
+            Level_Max_Health,
             5
         };
     }

@@ -71,7 +71,7 @@ public class MutationOrbiterSlow : Mutation
     {
         return new List<float>
         {
-            15,
+            Base_Damage,
             30
         };
     }
@@ -83,7 +83,7 @@ public class MutationOrbiterSlow : Mutation
     {
         return new List<float>
         {
-            3,
+            Level_Damage,
             2
         };
     }
