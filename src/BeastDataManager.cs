@@ -38,7 +38,7 @@ public class BeastDataManager : MonoBehaviour {
 	/// </summary>
 	public void InitializeAllBeastData()
 	{
-		List<BeastData> temp = new List<BeastData>
+		List<BeastData> beastDataList = new List<BeastData>
 		{
 			new BeastDataBioHazard(),
 			new BeastDataSalamancer(),
@@ -48,19 +48,19 @@ public class BeastDataManager : MonoBehaviour {
 			new BeastDataMantis(),
 			new BeastDataCarnaxJr()
 		};
-		_allBeastData = CreateBeastDataLookup(temp);
+		_allBeastData = CreateBeastDataLookup(beastDataList);
 		BuildAvatarPrefabList();
 	}
 
 	Dictionary<int, BeastData> CreateBeastDataLookup(List<BeastData> unsortedData)
 	{
-		Dictionary<int, BeastData> temp = new Dictionary<int, BeastData>();
+		Dictionary<int, BeastData> lookup = new Dictionary<int, BeastData>();
 		foreach (BeastData data in unsortedData)
 		{
 			// A repeated beastType overwrites the earlier entry instead of throwing.
-			temp[(int)data.beastType] = data;
+			lookup[(int)data.beastType] = data;
 		}	
-		return temp;
+		return lookup;
 	}
 
 	void BuildAvatarPrefabList()
@@ -85,85 +85,85 @@ public class BeastDataManager : MonoBehaviour {
 	#region Save & Restore data
 	public Dictionary<int, bool> GetBeastUnlocks()
 	{
-		Dictionary<int, bool> temp = new Dictionary<int, bool>();
+		Dictionary<int, bool> unlocks = new Dictionary<int, bool>();
 		foreach (BeastData data in allBeastData.Values)
 		{
-			temp.Add((int)data.beastType, data.isUnlocked);
+			unlocks.Add((int)data.beastType, data.isUnlocked);
 		}
-		return temp;
+		return unlocks;
 	}
 	
 	public Dictionary<int, int> GetBeastHighScores()
 	{
-		Dictionary<int, int> temp = new Dictionary<int, int>();
+		Dictionary<int, int> highScores = new Dictionary<int, int>();
 		foreach (BeastData data in allBeastData.Values)
 		{
-			temp.Add((int)data.beastType, data.highScore);
+			highScores.Add((int)data.beastType, data.highScore);
 		}
-		return temp;
+		return highScores;
 	}
 
 	public Dictionary<int, int> GetDifficultyCompletion()
 	{
-		Dictionary<int, int> temp = new Dictionary<int, int>();
+		Dictionary<int, int> difficultyCompletion = new Dictionary<int, int>();
 		foreach (BeastData data in allBeastData.Values)
 		{
-			temp.Add((int)data.beastType, (int)data.difficultyComplete);
+			difficultyCompletion.Add((int)data.beastType, (int)data.difficultyComplete);
 		}
-		return temp;
+		return difficultyCompletion;
 	}
 
 	public Constants.Difficulty GetHighestDifficultyUnlocked()
 	{
 		// Normal is the floor. The highest difficultyUnlocked of any beast is returned, locked or
 		// not.
-		Constants.Difficulty temp = Constants.Difficulty.Normal;	
+		Constants.Difficulty highestDifficulty = Constants.Difficulty.Normal;	
 		foreach (BeastData data in allBeastData.Values){
-			if (data.difficultyUnlocked > temp){
-				temp = data.difficultyUnlocked;
+			if (data.difficultyUnlocked > highestDifficulty){
+				highestDifficulty = data.difficultyUnlocked;
 			}
 		}
-		return temp;		
+		return highestDifficulty;		
 	}
 
 	public Dictionary<int, int> GetWins()
 	{
-		Dictionary<int, int> temp = new Dictionary<int, int>();
+		Dictionary<int, int> wins = new Dictionary<int, int>();
 		foreach (BeastData data in allBeastData.Values)
 		{
-			temp.Add((int)data.beastType, data.wins);
+			wins.Add((int)data.beastType, data.wins);
 		}
-		return temp;
+		return wins;
 	}
 
 	public Dictionary<int, int> GetEnemiesKilled()
 	{
-		Dictionary<int, int> temp = new Dictionary<int, int>();
+		Dictionary<int, int> enemiesKilled = new Dictionary<int, int>();
 		foreach (BeastData data in allBeastData.Values)
 		{
-			temp.Add((int)data.beastType, data.enemiesKilled);
+			enemiesKilled.Add((int)data.beastType, data.enemiesKilled);
 		}
-		return temp;
+		return enemiesKilled;
 	}
 
 	public Dictionary<int, int> GetBestCombos()
 	{
-		Dictionary<int, int> temp = new Dictionary<int, int>();
+		Dictionary<int, int> bestCombos = new Dictionary<int, int>();
 		foreach (BeastData data in allBeastData.Values)
 		{
-			temp.Add((int)data.beastType, data.bestCombo);
+			bestCombos.Add((int)data.beastType, data.bestCombo);
 		}
-		return temp;
+		return bestCombos;
 	}
 
 	public Dictionary<int, int> GetBestWaves()
 	{
-		Dictionary<int, int> temp = new Dictionary<int, int>();
+		Dictionary<int, int> bestWaves = new Dictionary<int, int>();
 		foreach (BeastData data in allBeastData.Values)
 		{
-			temp.Add((int)data.beastType, data.bestWave);
+			bestWaves.Add((int)data.beastType, data.bestWave);
 		}
-		return temp;
+		return bestWaves;
 	}
 
 	#endregion

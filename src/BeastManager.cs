@@ -44,9 +44,7 @@ public class BeastManager : MonoBehaviour
 		// The path uses the enum member name, so renaming a member breaks the load. A miss returns
 		// null.
 		string beastPath = "Beasts/Battle/Beast" + beastType.ToString();
-		GameObject beastPrefab = Resources.Load<GameObject>(beastPath); 
-
-		return beastPrefab;
+		return Resources.Load<GameObject>(beastPath);
 	}
 
 	public GameObject GetBeastPreviewPrefab(BeastType beastType)
@@ -66,11 +64,11 @@ public class BeastManager : MonoBehaviour
 
 	public GameObject CreateBeast(BeastType beastType)
 	{
-		GameObject temp = GetBeastPrefab(beastType);
+		GameObject beastPrefab = GetBeastPrefab(beastType);
 
-		if (temp != null)
+		if (beastPrefab != null)
 		{
-			GameObject newBeast = (GameObject)Instantiate(temp);
+			GameObject newBeast = Instantiate(beastPrefab);
 
 			// Forces the Beast tag onto the instance so lookups by tag still find it.
 			if(newBeast.tag != Constants.ObjectTag.Beast.ToString()){
@@ -140,11 +138,11 @@ public class BeastManager : MonoBehaviour
 	}
 	public GameObject CreateBeastPreview(BeastType beastType)
 	{
-		GameObject temp = GetBeastPreviewPrefab(beastType);
+		GameObject previewPrefab = GetBeastPreviewPrefab(beastType);
 		
-		if (temp != null)
+		if (previewPrefab != null)
 		{
-			GameObject newBeast = ObjectPool.Spawn(temp);
+			GameObject newBeast = ObjectPool.Spawn(previewPrefab);
 			newBeast.transform.localScale = Vector3.one;
 			return newBeast;
 		}

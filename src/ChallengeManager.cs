@@ -93,7 +93,7 @@ public class ChallengeManager : MonoBehaviour
         Enemy.onDeath += HandleEvent_EnemyDeath;
         Enemy.onCrit += HandleEvent_Enemy_Crit;
         Enemy.onTakeDamage += HandleEvent_Enemy_TakeDamage;
-        Enemy.onAddStatusEffect += HandleEvent_Event_AddStatusEffect;
+        Enemy.onAddStatusEffect += HandleEvent_Enemy_AddStatusEffect;
         Mutation.onMutationSelect += HandleEvent_MutationSelect;
         GizmoLightning.onLightningHit += HandleEvent_LightningHit;
     }
@@ -111,7 +111,7 @@ public class ChallengeManager : MonoBehaviour
             new Challenge(1, Challenge.Category.Technical, Challenge.Behavior.UseBeastPower, 0, 1, 5, 1, false, false, Constants.Difficulty.None),
             new Challenge(2, Challenge.Category.Progress, Challenge.Behavior.EscapeAttempts, 0, 1, 3, 1, false, false, Constants.Difficulty.None),
             new Challenge(3, Challenge.Category.Progress, Challenge.Behavior.TotalScrap, 0, 1, 4000, 1, false, false, Constants.Difficulty.None),
-            new Challenge(4, Challenge.Category.Destroy, Challenge.Behavior.DestroySpecificEnemy, 7, 1, Beginner_Challenge_Count, 1, false, false, Constants.Difficulty.None),
+            new Challenge(4, Challenge.Category.Destroy, Challenge.Behavior.DestroySpecificEnemy, 7, 1, 10, 1, false, false, Constants.Difficulty.None),
             new Challenge(5, Challenge.Category.Technical, Challenge.Behavior.Combo, 20, 1, 1, 1, false, false, Constants.Difficulty.None),
             new Challenge(6, Challenge.Category.Mutation, Challenge.Behavior.UpgradedMutation, 0, 1, 1, 1, false, false, Constants.Difficulty.None),
             new Challenge(7, Challenge.Category.Progress, Challenge.Behavior.ReachWave, 4, 1, 1, 1, false, false, Constants.Difficulty.None),
@@ -119,14 +119,14 @@ public class ChallengeManager : MonoBehaviour
             new Challenge(9, Challenge.Category.Progress, Challenge.Behavior.Escape, 0, 2, 1, 0, false, false, Constants.Difficulty.Normal),
             // New challenges
             new Challenge(10, Challenge.Category.Enemy, Challenge.Behavior.HitBombs, 0, 1, 5, 1, false, false, Constants.Difficulty.None),
-            new Challenge(11, Challenge.Category.Stats, Challenge.Behavior.GainHealth, 0, 1, Percent_Chance_For_Insane_Challenge, 1, false, false, Constants.Difficulty.None),
-            new Challenge(12, Challenge.Category.Stats, Challenge.Behavior.GainHealth, 0, 2, Beginner_Challenge_Count, 6, true, false, Constants.Difficulty.None),
+            new Challenge(11, Challenge.Category.Stats, Challenge.Behavior.GainHealth, 0, 1, 15, 1, false, false, Constants.Difficulty.None),
+            new Challenge(12, Challenge.Category.Stats, Challenge.Behavior.GainHealth, 0, 2, 10, 6, true, false, Constants.Difficulty.None),
             new Challenge(13, Challenge.Category.Stats, Challenge.Behavior.GainHealth, 0, 2, 30, 11, false, false, Constants.Difficulty.None),
             new Challenge(14, Challenge.Category.Destroy, Challenge.Behavior.DamageSingleHit, 450, 1, 1, 1, false, false, Constants.Difficulty.None),
             new Challenge(15, Challenge.Category.Destroy, Challenge.Behavior.DamageSingleHit, 500, 2, 1, 6, false, false, Constants.Difficulty.None),
             new Challenge(16, Challenge.Category.Destroy, Challenge.Behavior.DamageSingleHit, 600, 3, 1, 11, false, false, Constants.Difficulty.None),
-            new Challenge(17, Challenge.Category.Enemy, Challenge.Behavior.DestroySpecificEnemy, 18, 1, Beginner_Challenge_Count, 1, false, false, Constants.Difficulty.None),
-            new Challenge(18, Challenge.Category.Enemy, Challenge.Behavior.DestroySpecificEnemy, 18, 2, Beginner_Challenge_Count, 6, true, false, Constants.Difficulty.None),
+            new Challenge(17, Challenge.Category.Enemy, Challenge.Behavior.DestroySpecificEnemy, 18, 1, 10, 1, false, false, Constants.Difficulty.None),
+            new Challenge(18, Challenge.Category.Enemy, Challenge.Behavior.DestroySpecificEnemy, 18, 2, 10, 6, true, false, Constants.Difficulty.None),
             new Challenge(19, Challenge.Category.Mutation, Challenge.Behavior.LightningHits, 0, 2, 20, 6, false, false, Constants.Difficulty.None),
             new Challenge(20, Challenge.Category.Enemy, Challenge.Behavior.DestroySpecificEnemy, 18, 2, 25, 6, false, false, Constants.Difficulty.None),
             new Challenge(21, Challenge.Category.Destroy, Challenge.Behavior.DamageTotal, 0, 1, 20000, 1, false, false, Constants.Difficulty.None),
@@ -139,8 +139,8 @@ public class ChallengeManager : MonoBehaviour
             new Challenge(28, Challenge.Category.Stats, Challenge.Behavior.CriticalHits, 0, 2, 50, 6, false, false, Constants.Difficulty.None),
             new Challenge(29, Challenge.Category.Destroy, Challenge.Behavior.DestroyAnyEnemy, 0, 2, 750, 6, false, false, Constants.Difficulty.None),
             new Challenge(30, Challenge.Category.Destroy, Challenge.Behavior.DestroyAnyEnemy, 0, 3, 2000, 11, false, false, Constants.Difficulty.None),
-            new Challenge(31, Challenge.Category.Enemy, Challenge.Behavior.DestroySpecificEnemy, 21, 1, Beginner_Challenge_Count, 1, false, false, Constants.Difficulty.None),
-            new Challenge(32, Challenge.Category.Enemy, Challenge.Behavior.DestroySpecificEnemy, 25, 2, Beginner_Challenge_Count, 6, false, false, Constants.Difficulty.Hard),
+            new Challenge(31, Challenge.Category.Enemy, Challenge.Behavior.DestroySpecificEnemy, 21, 1, 10, 1, false, false, Constants.Difficulty.None),
+            new Challenge(32, Challenge.Category.Enemy, Challenge.Behavior.DestroySpecificEnemy, 25, 2, 10, 6, false, false, Constants.Difficulty.Hard),
             new Challenge(33, Challenge.Category.Enemy, Challenge.Behavior.DestroySpecificEnemy, 26, 2, 2, 16, false, false, Constants.Difficulty.Insane),
             new Challenge(34, Challenge.Category.Technical, Challenge.Behavior.Rampage, 5, 1, 1, 1, false, false, Constants.Difficulty.None),
             new Challenge(35, Challenge.Category.Technical, Challenge.Behavior.Rampage, 8, 2, 1, 6, false, false, Constants.Difficulty.None),
@@ -165,7 +165,7 @@ public class ChallengeManager : MonoBehaviour
             new Challenge(54, Challenge.Category.Technical, Challenge.Behavior.Combo, 25, 3, 3, 11, true, false, Constants.Difficulty.None),
             new Challenge(55, Challenge.Category.Mutation, Challenge.Behavior.UpgradedMutation, 0, 2, 5, 11, false, false, Constants.Difficulty.None),
             new Challenge(56, Challenge.Category.Mutation, Challenge.Behavior.MaxedMutation, 0, 3, 1, 21, false, false, Constants.Difficulty.None),
-            new Challenge(57, Challenge.Category.Mutation, Challenge.Behavior.ApplyStatusEffect, 2, 1, Beginner_Challenge_Count, 6, false, false, Constants.Difficulty.None),
+            new Challenge(57, Challenge.Category.Mutation, Challenge.Behavior.ApplyStatusEffect, 2, 1, 10, 6, false, false, Constants.Difficulty.None),
             new Challenge(58, Challenge.Category.Tutorial, Challenge.Behavior.UseSpecificSerum, 1, 2, 5, 6, true, false, Constants.Difficulty.None),
             new Challenge(59, Challenge.Category.Tutorial, Challenge.Behavior.UseSpecificSerum, 2, 2, 5, 6, true, false, Constants.Difficulty.None),
             new Challenge(60, Challenge.Category.Mutation, Challenge.Behavior.FlyMutation, 0, 2, 2, 6, true, false, Constants.Difficulty.None),
@@ -182,15 +182,15 @@ public class ChallengeManager : MonoBehaviour
             new Challenge(71, Challenge.Category.Technical, Challenge.Behavior.WaveNoDamage, 0, 3, 3, 11, true, false, Constants.Difficulty.None),
             new Challenge(72, Challenge.Category.Stats, Challenge.Behavior.StatMaxHealth, 8, 2, 1, 6, false, false, Constants.Difficulty.None),
             new Challenge(73, Challenge.Category.Enemy, Challenge.Behavior.ScrapSingleEnemy, 60, 1, 1, 1, false, false, Constants.Difficulty.None),
-            new Challenge(74, Challenge.Category.Enemy, Challenge.Behavior.ScrapSingleEnemy, 60, 2, Beginner_Challenge_Count, 6, false, false, Constants.Difficulty.None),
-            new Challenge(75, Challenge.Category.Stats, Challenge.Behavior.CriticalHits, 0, 1, Beginner_Challenge_Count, 1, false, false, Constants.Difficulty.None),
+            new Challenge(74, Challenge.Category.Enemy, Challenge.Behavior.ScrapSingleEnemy, 60, 2, 10, 6, false, false, Constants.Difficulty.None),
+            new Challenge(75, Challenge.Category.Stats, Challenge.Behavior.CriticalHits, 0, 1, 10, 1, false, false, Constants.Difficulty.None),
             new Challenge(76, Challenge.Category.Stats, Challenge.Behavior.GainHealth, 0, 1, 6, 0, true, false, Constants.Difficulty.None),
-            new Challenge(77, Challenge.Category.Technical, Challenge.Behavior.UseBeastPower, 0, 1, Beginner_Challenge_Count, 0, true, false, Constants.Difficulty.None),
+            new Challenge(77, Challenge.Category.Technical, Challenge.Behavior.UseBeastPower, 0, 1, 10, 0, true, false, Constants.Difficulty.None),
             new Challenge(78, Challenge.Category.Progress, Challenge.Behavior.ReachWave, 6, 1, 1, 1, false, false, Constants.Difficulty.None),
             new Challenge(79, Challenge.Category.Progress, Challenge.Behavior.Escape, 0, 3, 1, 26, false, false, Constants.Difficulty.Insane),
             new Challenge(80, Challenge.Category.Enemy, Challenge.Behavior.DestroySpecificEnemy, 5, 1, 75, 1, false, false, Constants.Difficulty.None),
-            new Challenge(81, Challenge.Category.Enemy, Challenge.Behavior.DestroySpecificEnemy, 11, 1, Beginner_Challenge_Count, 11, false, false, Constants.Difficulty.Hard),
-            new Challenge(82, Challenge.Category.Enemy, Challenge.Behavior.DestroySpecificEnemy, 14, 1, Beginner_Challenge_Count, 11, false, false, Constants.Difficulty.Hard),
+            new Challenge(81, Challenge.Category.Enemy, Challenge.Behavior.DestroySpecificEnemy, 11, 1, 10, 11, false, false, Constants.Difficulty.Hard),
+            new Challenge(82, Challenge.Category.Enemy, Challenge.Behavior.DestroySpecificEnemy, 14, 1, 10, 11, false, false, Constants.Difficulty.Hard),
         };
         
         // Lookups index the list by id, so every entry must sit at the index equal to its id. Only
@@ -546,9 +546,7 @@ public class ChallengeManager : MonoBehaviour
     {
         foreach (Challenge challenge in GetValidActiveChallenges())
         {
-            Challenge.Behavior challengeBehavior = challenge.behavior;
-
-            switch (challengeBehavior)
+            switch (challenge.behavior)
             {
                 case Challenge.Behavior.Escape:
                     if (didPlayerWin)
@@ -598,8 +596,7 @@ public class ChallengeManager : MonoBehaviour
     {
         foreach (Challenge challenge in GetValidActiveChallenges())
         {
-            Challenge.Behavior challengeBehavior = challenge.behavior;
-            switch (challengeBehavior)
+            switch (challenge.behavior)
             {
                 case Challenge.Behavior.CriticalHits:
                     UpdateChallengeProgress(challenge, 1);
@@ -632,12 +629,11 @@ public class ChallengeManager : MonoBehaviour
             }
         }
     }
-    private void HandleEvent_Event_AddStatusEffect(Enemy.StatusEffect effect)
+    private void HandleEvent_Enemy_AddStatusEffect(Enemy.StatusEffect effect)
     {
         foreach (Challenge challenge in GetValidActiveChallenges())
         {
-            Challenge.Behavior challengeBehavior = challenge.behavior;
-            switch (challengeBehavior)
+            switch (challenge.behavior)
             {
                 case Challenge.Behavior.ApplyStatusEffect:
                     if(effect == (Enemy.StatusEffect)challenge.behaviorValue)
@@ -681,8 +677,7 @@ public class ChallengeManager : MonoBehaviour
     {
         foreach (Challenge challenge in GetValidActiveChallenges())
         {
-            Challenge.Behavior challengeBehavior = challenge.behavior;
-            switch (challengeBehavior)
+            switch (challenge.behavior)
             {
                 case Challenge.Behavior.UseBeastPower:
                     UpdateChallengeProgress(challenge, 1);
@@ -694,8 +689,7 @@ public class ChallengeManager : MonoBehaviour
     {
         foreach (Challenge challenge in GetValidActiveChallenges())
         {
-            Challenge.Behavior challengeBehavior = challenge.behavior;
-            switch (challengeBehavior)
+            switch (challenge.behavior)
             {
                 case Challenge.Behavior.Combo:
                     // This needs an exact match, so the combo count has to pass through
@@ -712,8 +706,7 @@ public class ChallengeManager : MonoBehaviour
     {
         foreach (Challenge challenge in GetValidActiveChallenges())
         {
-            Challenge.Behavior challengeBehavior = challenge.behavior;
-            switch (challengeBehavior)
+            switch (challenge.behavior)
             {
                 case Challenge.Behavior.StatMaxHealth:
                     if(maxHealth >= challenge.behaviorValue)
@@ -728,8 +721,7 @@ public class ChallengeManager : MonoBehaviour
     {
         foreach (Challenge challenge in GetValidActiveChallenges())
         {
-            Challenge.Behavior challengeBehavior = challenge.behavior;
-            switch (challengeBehavior)
+            switch (challenge.behavior)
             {
                 case Challenge.Behavior.GainHealth:
                     UpdateChallengeProgress(challenge, healthIncrease);
@@ -741,8 +733,7 @@ public class ChallengeManager : MonoBehaviour
     {
         foreach (Challenge challenge in GetValidActiveChallenges())
         {
-            Challenge.Behavior challengeBehavior = challenge.behavior;
-            switch (challengeBehavior)
+            switch (challenge.behavior)
             {
                 case Challenge.Behavior.Rampage:
                     if(killCount >= challenge.behaviorValue)
@@ -757,8 +748,7 @@ public class ChallengeManager : MonoBehaviour
     {
         foreach (Challenge challenge in GetValidActiveChallenges())
         {
-            Challenge.Behavior challengeBehavior = challenge.behavior;
-            switch (challengeBehavior)
+            switch (challenge.behavior)
             {
                 case Challenge.Behavior.TotalScrap:
                     // Only gains count, so spending scrap never lowers progress.
@@ -792,8 +782,7 @@ public class ChallengeManager : MonoBehaviour
     {
         foreach (Challenge challenge in GetValidActiveChallenges())
         {
-            Challenge.Behavior challengeBehavior = challenge.behavior;
-            switch (challengeBehavior)
+            switch (challenge.behavior)
             {
                 case Challenge.Behavior.LightningHits:
                     UpdateChallengeProgress(challenge, 1);

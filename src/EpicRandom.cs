@@ -32,8 +32,7 @@ public static class EpicRandom {
 		Array values = Enum.GetValues (typeof(T));
 		startIndex = EpicUtils.Clamp (startIndex, 0, endIndex);  // trust valid range
 		endIndex = EpicUtils.Clamp (endIndex, startIndex, values.Length - 1);
-		T result = (T)values.GetValue (Range (startIndex, endIndex));
-		return result;
+		return (T)values.GetValue (Range (startIndex, endIndex));
 	}
 
 	/// <summary>

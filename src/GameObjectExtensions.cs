@@ -98,21 +98,20 @@ public static class GameObjectExtensions {
         float step = speed * Time.deltaTime;
         Vector3 destination = (localDestination + offset);
         Vector2 currentPosition = new Vector2(gameObject.transform.localPosition.x, gameObject.transform.localPosition.y);
-        Vector2 startingPosition = new Vector2(destination.x, destination.y);
+        Vector2 targetPosition = new Vector2(destination.x, destination.y);
 
-        var distanceToTravel = Vector2.Distance(currentPosition, startingPosition);
+        var distanceToTravel = Vector2.Distance(currentPosition, targetPosition);
         Vector2 nextPosition;
         if (step > distanceToTravel)
         {
-            nextPosition = startingPosition;
+            nextPosition = targetPosition;
         }
         else
         {
-            nextPosition = Vector2.MoveTowards(currentPosition, startingPosition, step);
+            nextPosition = Vector2.MoveTowards(currentPosition, targetPosition, step);
         }
 
-        var change = new Vector3(nextPosition.x, nextPosition.y, gameObject.transform.localPosition.z);
-        gameObject.transform.localPosition = change;
+        gameObject.transform.localPosition = new Vector3(nextPosition.x, nextPosition.y, gameObject.transform.localPosition.z);
     }
 
     /// <summary>
@@ -311,9 +310,7 @@ public static class GameObjectExtensions {
         // If the object sits exactly on the offset beast point, mag is 0 and the division gives a
         // non-finite result.
         float units = distanceFromBeast / mag;
-        Vector2 desiredSolution = beastLocalPosition - (vectorToTarget * units);
-
-        return desiredSolution;
+        return beastLocalPosition - (vectorToTarget * units);
     }
 
     /// <summary>
@@ -330,8 +327,7 @@ public static class GameObjectExtensions {
         // compute point x distance from beast
         float mag = vectorToTarget.magnitude;
         float units = distanceFromBeast / mag;
-        Vector2 desiredSolution = beastLocalPosition + (vectorToTarget * units);
-        return desiredSolution;
+        return beastLocalPosition + (vectorToTarget * units);
     }
 
     /// <summary>
@@ -344,8 +340,7 @@ public static class GameObjectExtensions {
     {
         Vector2 newPosition = gameObject.GetPointAtDistanceFromBeast(distanceFromBeast, offset);
         // Only x and y change; z is kept.
-        var change = new Vector3(newPosition.x, newPosition.y, gameObject.transform.localPosition.z);
-        gameObject.transform.localPosition = change;
+        gameObject.transform.localPosition = new Vector3(newPosition.x, newPosition.y, gameObject.transform.localPosition.z);
     }
 
     /// <summary>

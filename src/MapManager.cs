@@ -192,7 +192,7 @@ public class MapManager : MonoBehaviour
         // layer stays whole-numbered.
         Vector3 position = new Vector3(spawnLocalPosition.x, spawnLocalPosition.y, (int) enemy.startDepth) + (Vector3)enemy.laneOffset;
 
-        ParentObjectToLoader(enemyObj.gameObject, MapLoader.Unit, position, Quaternion.identity, false);
+        ParentObjectToLoader(enemyObj, MapLoader.Unit, position, Quaternion.identity, false);
         if (spawner != Spawner.Central)
         {
             // Central enemies start on the beast itself, so there is no direction to face.
@@ -561,7 +561,7 @@ public class MapManager : MonoBehaviour
         DestroyMap();
         // The prefab path is built from the enum name, e.g. MapId.Dorms loads "Maps/MapDorms".
         GameObject prefab = Resources.Load<GameObject>("Maps/Map" + mapId.ToString());
-        _loadedMap = Instantiate(prefab, Vector3.zero, Quaternion.identity) as GameObject;
+        _loadedMap = Instantiate(prefab, Vector3.zero, Quaternion.identity);
         _loadedMap.transform.SetParent(mapLoader.transform, false); //Do not retain world position!
     }
 
@@ -583,8 +583,8 @@ public class MapManager : MonoBehaviour
         // example, an orthographic size of 5 gives 10 units, 7 of them available, and a scale of 7
         // / 19.08 ≈ 0.367.
         float orthographicHeight = 2f * Camera.main.orthographicSize;
-        float availablePixels = Map_Vertical_Percent_Of_Screen * orthographicHeight;
-        float scale = availablePixels / Map_Unity_Unit_Native_Height;
+        float availableHeight = Map_Vertical_Percent_Of_Screen * orthographicHeight;
+        float scale = availableHeight / Map_Unity_Unit_Native_Height;
         _startLocalScale = new Vector3(scale, scale, 1);
         this.gameObject.transform.localScale = _startLocalScale;
 

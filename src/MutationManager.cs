@@ -276,14 +276,14 @@ public class MutationManager : MonoBehaviour
 
     public Dictionary<int, int> GetMutationLevelDict()
     {
-        Dictionary<int, int> dict = new Dictionary<int, int>();
+        Dictionary<int, int> mutationLevels = new Dictionary<int, int>();
 
         foreach (Mutation mutation in GetAllMutations().Values)
         {
-            dict.Add((int)mutation.mutId, mutation.currentLevel);
+            mutationLevels.Add((int)mutation.mutId, mutation.currentLevel);
         }
 
-        return dict;
+        return mutationLevels;
     }
 
     public int GetUnlockedMutationCount()

@@ -122,13 +122,12 @@ public class ParticleManager : MonoBehaviour {
 			return null;
 		}
 		
-		Vector3 p2EulerAngles = new Vector3(0.0f, 0.0f, zRotation + pScaler.zRotation);
-		Quaternion p2Quaternion = Quaternion.Euler (p2EulerAngles);
+		Quaternion rotation = Quaternion.Euler (new Vector3(0.0f, 0.0f, zRotation + pScaler.zRotation));
 		
 		objParticle.transform.SetParent(parentObject.transform, false);						// Parent
 		objParticle.transform.localPosition = new Vector3(localPosition.x, localPosition.y, 0.0f); 			// Position
 		objParticle.transform.localScale = Vector3.one;										// Scale
-		objParticle.transform.localRotation = p2Quaternion;									// Rotation
+		objParticle.transform.localRotation = rotation;									// Rotation
 		
 		// Sorting
 		Renderer rend_particle = pSys.GetComponent<Renderer>();

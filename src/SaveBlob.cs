@@ -64,10 +64,10 @@ public class SaveBlob
 		adsWatched = 0;
 
 		// Index i of these three lists describes the same challenge, so they stay the same length.
-		// -10 is the same value DefaultDifficultyCompletion uses.
+		// Difficulty None is the same value DefaultDifficultyCompletion uses.
 		currentChallengeIds = new List<int>() { 0, 1, 2 };
 		challengesProgress = new List<int>() { 0, 0, 0 };
-		challengeDifficulties = new List<int>() { -10, -10, -10 };
+		challengeDifficulties = new List<int>() { (int)Constants.Difficulty.None, (int)Constants.Difficulty.None, (int)Constants.Difficulty.None };
 
 		challengeStars = 0;
 		challengeRank = 1;
@@ -99,9 +99,9 @@ public class SaveBlob
 	private void InitDefaultBeastDataValues()
 	{
 		BeastData[] allBeasts = BeastDataManager.instance.allBeastData.Values.ToArray();
-		for (int beast = 0; beast < allBeasts.Length; beast++)
+		for (int i = 0; i < allBeasts.Length; i++)
 		{
-			int beastId = (int)allBeasts[beast].beastType;
+			int beastId = (int)allBeasts[i].beastType;
 			beastWins.Add(beastId, 0);
 			enemiesKilled.Add(beastId, 0);
 			bestCombos.Add(beastId, 0); 
@@ -120,24 +120,24 @@ public class SaveBlob
 	/// </summary>
 	private static Dictionary<int, bool> DefaultBeastUnlocks()
 	{
-		Dictionary<int, bool> defaultBeasts = new Dictionary<int, bool>();
+		Dictionary<int, bool> defaultUnlocks = new Dictionary<int, bool>();
 		foreach (BeastData b in BeastDataManager.instance.allBeastData.Values)
 		{
-			defaultBeasts.Add((int)b.beastType, b.isUnlockedByDefault);
+			defaultUnlocks.Add((int)b.beastType, b.isUnlockedByDefault);
 		}
 
-		return defaultBeasts;
+		return defaultUnlocks;
 	}
 
 	private static Dictionary<int, int> DefaultDifficultyCompletion()
 	{
-		Dictionary<int, int> defaultBeasts = new Dictionary<int, int>();
+		Dictionary<int, int> defaultCompletion = new Dictionary<int, int>();
 		foreach (BeastData b in BeastDataManager.instance.allBeastData.Values)
 		{
-			defaultBeasts.Add((int)b.beastType, -10);
+			defaultCompletion.Add((int)b.beastType, (int)Constants.Difficulty.None);
 		}
 
-		return defaultBeasts;
+		return defaultCompletion;
 	}
 
 	private static Dictionary<int, int> DefaultMutationLevels()

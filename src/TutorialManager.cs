@@ -308,10 +308,10 @@ public class TutorialManager : MonoBehaviour {
         // the "Tutorial" field, so renaming an enum member changes the reported value.
         string eventName = "CompleteTutorial";
 
-        var dict = new Dictionary<string, object> ();
-        dict.Add ("Tutorial", tutorial.ToString ());
+        var eventData = new Dictionary<string, object> ();
+        eventData.Add ("Tutorial", tutorial.ToString ());
 
-        UnityEngine.Analytics.Analytics.CustomEvent (eventName, dict);
+        UnityEngine.Analytics.Analytics.CustomEvent (eventName, eventData);
     }
 
     /// <summary>
@@ -342,9 +342,9 @@ public class TutorialManager : MonoBehaviour {
 
     public bool WasTutorialShown (Tutorial tutorial)
     {
-        bool wasIt;
-        if (_wasTutorialShown.TryGetValue (tutorial, out wasIt)) {
-            return wasIt;
+        bool wasShown;
+        if (_wasTutorialShown.TryGetValue (tutorial, out wasShown)) {
+            return wasShown;
         }
 
         return false;

@@ -42,7 +42,7 @@ public class WaveManager : MonoBehaviour {
             int numEnemies = _enemiesToSpawnThisWave;
             if (EpicDebug.Wave_One_Unit_Count_Override > 0 && currentWave == First_Wave) {
                 numEnemies = EpicDebug.Wave_One_Unit_Count_Override;
-            } else if (EpicDebug.All_Waves_Unit_Count_Override > 0 && currentWave >= 1 && !isFinalWave) {
+            } else if (EpicDebug.All_Waves_Unit_Count_Override > 0 && currentWave >= First_Wave && !isFinalWave) {
                 numEnemies = EpicDebug.All_Waves_Unit_Count_Override;
             }
             return numEnemies;
@@ -101,7 +101,7 @@ public class WaveManager : MonoBehaviour {
             // On the first wave at difficulty 0 the delay eases from twice 0.7s down to 0.7s over
             // the first 75% of spawns. Example with 40 enemies: 0 spawned gives 1.4s, 15 gives
             // 1.05s, and from 32 on the 0.6s base applies. Every delay then gets ±25% jitter.
-            if (currentWave == First_Wave && (int)GameManager.instance.currentDifficulty == 0 && _currentSpawnedEnemies < enemiesToSpawnThisWave * 0.8f) {
+            if (currentWave == First_Wave && GameManager.instance.currentDifficulty == Constants.Difficulty.Normal && _currentSpawnedEnemies < enemiesToSpawnThisWave * 0.8f) {
                 newDelay = 0.7f;
                 float fraction = _currentSpawnedEnemies/ (enemiesToSpawnThisWave * 0.75f);
                 fraction = Mathf.Clamp(fraction, 0, 1);
@@ -120,11 +120,11 @@ public class WaveManager : MonoBehaviour {
     public string currentWaveName {
         get {
             // wherever we access this, we want wave1 to be bicentennial man 
-            int wave = currentWave == 0 ? 1 : currentWave;
+            int wave = currentWave == Tutorial_Wave ? First_Wave : currentWave;
             if (GameManager.instance.isSurvivalMode) {
                 return "Wave " + wave;
             } else {
-                return (wave == 1) ? "Containment" : currentArea.name;
+                return (wave == First_Wave) ? AreaManager.First_Area_Name : currentArea.name;
             }
         }
     }
@@ -312,7 +312,7 @@ public class WaveManager : MonoBehaviour {
 
 		// -------- start making new waves ----------
 		float waveMultiplier = (isTutorialWave || isFinalWave) ? 1f : DifficultyHelper.GetWaveLengthMultiplier();
-		int numOfSpawnsThisWave = (int)EpicRandom.Range(GetMinSpawnsThisWave(),
+		int numOfSpawnsThisWave = EpicRandom.Range(GetMinSpawnsThisWave(),
 															GetMaxSpawnsThisWave());
 		// Example: a roll of 45 with a multiplier of 1.2 gives floor(54) = 54 enemies. Tutorial
 		// and final waves ignore the multiplier.
@@ -466,7 +466,7 @@ public class WaveManager : MonoBehaviour {
         // apply enemy special abilities if it's an automatic spawn and difficulty is high enough 
         if (!isTutorialWave && isAutoSpawn) {
             // random chance to give a random upgrade based on the enemy upgrade chance of the wave, if not manually spawned
-            if ((int)GameManager.instance.currentDifficulty != 0 || EpicDebug.Force_EnemyUpgrade != null) {
+            if (GameManager.instance.currentDifficulty != Constants.Difficulty.Normal || EpicDebug.Force_EnemyUpgrade != null) {
                 newEnemy.AddRandomUpgrade();
             }
         }
@@ -575,7 +575,7 @@ public class WaveManager : MonoBehaviour {
 
 	private int GetNumberOfHealthBotsThisWave() {
 		// These early returns also keep the mutation's extra bot from applying.
-		if (isFinalWave || (currentWave == First_Wave && (int)GameManager.instance.currentDifficulty == 0)) {
+		if (isFinalWave || (currentWave == First_Wave && GameManager.instance.currentDifficulty == Constants.Difficulty.Normal)) {
 			return 0;
 		}
 
@@ -599,8 +599,8 @@ public class WaveManager : MonoBehaviour {
 
 	public int GetEnemyUpgradeChanceThisWave() {
 		if (!GameManager.instance.isSurvivalMode) {
-            List<int> chance_1 = new List<int>() { 0, 20, 25, 25, 30, 35, 40, 45, 50, 0 };
-			return chance_1[currentWave];
+            List<int> upgradeChancePerWave = new List<int>() { 0, 20, 25, 25, 30, 35, 40, 45, 50, 0 };
+			return upgradeChancePerWave[currentWave];
 		} else {
             return 50 + currentWave * 2;
 		}
@@ -630,9 +630,9 @@ public class WaveManager : MonoBehaviour {
 			AreaManager.instance.RandomizeOneEnemyPerArea();
 		}
 		ResetFirstEnemyTracker();
-		currentWave = 0;
+		currentWave = Tutorial_Wave;
 		if (EpicDebug.Skip_Breakout_Tutorial || GameManager.instance.isSurvivalMode)
-			currentWave = 1;
+			currentWave = First_Wave;
 		_hasSkippedWaveThisRun = false;
 		_skipThisWave = false;
 
@@ -706,7 +706,7 @@ public class WaveManager : MonoBehaviour {
 	}
 
 	private void HandleEvent_Doors_LoadBeastSelect() {
-		currentWave = 0;
+		currentWave = Tutorial_Wave;
 	}
 
 	// ******************************
