@@ -246,7 +246,7 @@ public class BeastSelectUIManager : MonoBehaviour
         ResetDetails(true);
 
         // store selected beast
-        _selectedAvatar = btn as EpicButtonAvatar;
+        _selectedAvatar = btnAvatar;
 
         BeastData data = _selectedAvatar.beastData;
         if (data != null)

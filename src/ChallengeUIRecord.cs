@@ -60,8 +60,8 @@ public class ChallengeUIRecord : MonoBehaviour {
             float uiHeight = UITools.GetRectTransformPixelSize(rectTransformPanelStars).height;
             // Spacing is 115 px for every 112 px of panel height. E.g. a 224 px tall panel gives a
             // factor of 2 and 230 px between stars.
-            float heightDiff = uiHeight / 112f;
-            _starPixelWidth = 115f * heightDiff;
+            float heightRatio = uiHeight / ChallengesUIManager.Star_Native_Pixel_Height;
+            _starPixelWidth = ChallengesUIManager.Star_Native_Pixel_Width * heightRatio;
         }
         
         challenge = newChallenge;

@@ -420,7 +420,7 @@ public class ChallengesUIManager : MonoBehaviour
         StartCoroutine(FadeInOutBioBitsRoutine());
         // Each rank-up adds 250. If several ranks happen in one display pass, the amounts add up
         // before saving.
-        _biobitsEarned += 250;
+        _biobitsEarned += ChallengeManager.BioBits_Per_Rank_Up;
 
         while (percentComplete < 1.0f)
         {
@@ -510,7 +510,7 @@ public class ChallengesUIManager : MonoBehaviour
     private IEnumerator FadeInOutBioBitsRoutine()
     {
         panelBioBits.SetActive(true);
-        textBioBits.text = "+" + EpicUtils.addCommas(250);
+        textBioBits.text = "+" + EpicUtils.addCommas(ChallengeManager.BioBits_Per_Rank_Up);
         canvasGroupPanelBioBits.alpha = 0f;
 
         yield return EpicUtils.FadeInUIElement(canvasGroupPanelBioBits, 0.25f, 1);

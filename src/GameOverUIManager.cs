@@ -159,7 +159,7 @@ public class GameOverUIManager : MonoBehaviour {
 		int mutationCount = 0;
 		foreach( Mutation currentMutation in listMutations ) {
 			//Add to panel
-			GameObject mutationIconObj = Instantiate( mutationBarIcon_GameOver ) as GameObject;
+			GameObject mutationIconObj = Instantiate( mutationBarIcon_GameOver );
 			mutationIconObj.transform.SetParent( rectTransformFinalMutations.transform, false );
 			
 			//Find sprite
@@ -191,8 +191,8 @@ public class GameOverUIManager : MonoBehaviour {
 		float panelWidth = mutationCount * iconWidth;
 		// Example: a 1080 px screen with 5 icons of 100 px gives a 500 px row and 290 px of
 		// padding on each side.
-		float screenWidth = Screen.width - panelWidth;
-		float padding = screenWidth / 2f;
+		float spareWidth = Screen.width - panelWidth;
+		float padding = spareWidth / 2f;
 		
 		rectTransformFinalMutations.SetInsetAndSizeFromParentEdge( RectTransform.Edge.Left, padding, panelWidth );
 	}

@@ -74,8 +74,7 @@ public class HealthBarUIManager : MonoBehaviour {
 		_healthHearts = new List<GameObject>( Max_Potential_Health );
 		
 		//Find the hearts dimensions, so they can be arranged along the loader
-		HealthHeart hb = healthHeartPrefab.GetComponent<HealthHeart>();
-		Sprite heartSprite = hb.healthHeartFullImage.sprite;
+		Sprite heartSprite = healthHeartPrefab.GetComponent<HealthHeart>().healthHeartFullImage.sprite;
 		float iconHeight = heartSprite.rect.height;
 		float iconWidth = heartSprite.rect.width;
 		float ratio = iconWidth / iconHeight;
@@ -89,7 +88,7 @@ public class HealthBarUIManager : MonoBehaviour {
 		for( int i = 0; i < Max_Potential_Health; ++i ) {
 
 			//Create hearts
-			GameObject newHeart = Instantiate( healthHeartPrefab ) as GameObject;
+			GameObject newHeart = Instantiate( healthHeartPrefab );
 			newHeart.transform.SetParent( heartLoader.transform, false );
 
 			//Add the heart graphic onto the panel at the correct spot

@@ -26,7 +26,7 @@ public class LoadingOverlayUIManager : MonoBehaviour
 
     [Header("Tap To Start / Loading")]
     public GameObject panelLoading;
-    public Animator animatorTapToContiue;
+    public Animator animatorTapToContinue;
     public TextMeshProUGUI textLoading;
 
     private bool _ready;
@@ -162,7 +162,7 @@ public class LoadingOverlayUIManager : MonoBehaviour
         if (show)
         {
             textLoading.text = "TAP TO START";
-            animatorTapToContiue.SetBool("TapToContinue", true);
+            animatorTapToContinue.SetBool("TapToContinue", true);
         }
 
         btnTapToContinue.interactable = show;

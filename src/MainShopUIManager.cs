@@ -124,14 +124,14 @@ public class MainShopUIManager : MonoBehaviour
 
 	public void UpdateTierButtons()
 	{
-		int mutationShopStocked = MutationManager.instance.GetHighestBuyableMutationTier();
+		int highestBuyableTier = MutationManager.instance.GetHighestBuyableMutationTier();
 		// Tiers 0 and 1 are never shown locked on their buttons. Tiers 2 to 4 unlock once the
 		// highest buyable tier reaches their index.
 		btnTier0.ToggleLocked(false);
 		btnTier1.ToggleLocked(false);
-		btnTier2.ToggleLocked(mutationShopStocked < 2);
-		btnTier3.ToggleLocked(mutationShopStocked < 3);
-		btnTier4.ToggleLocked(mutationShopStocked < 4);
+		btnTier2.ToggleLocked(highestBuyableTier < 2);
+		btnTier3.ToggleLocked(highestBuyableTier < 3);
+		btnTier4.ToggleLocked(highestBuyableTier < 4);
 
 		btnTier0.imageStar.SetActive(MutationManager.instance.IsTierFullyUpgraded(0));
 		btnTier1.imageStar.SetActive(MutationManager.instance.IsTierFullyUpgraded(1));
@@ -296,8 +296,8 @@ public class MainShopUIManager : MonoBehaviour
 
 		panelShopCategories.GetComponent<RectTransform>().sizeDelta = new Vector2(catWidth, 0);
 
-		float allButDoorsPanelWidth = Screen.width - catWidth;
-		float mutationPanelWidth = allButDoorsPanelWidth * (1f - Scroll_Column_Percent_Of_Screen_Width_Buffer);
+		float panelWidthBesideCategories = Screen.width - catWidth;
+		float mutationPanelWidth = panelWidthBesideCategories * (1f - Scroll_Column_Percent_Of_Screen_Width_Buffer);
 		
 		panelMutations.GetComponent<RectTransform>().sizeDelta = new Vector2(mutationPanelWidth, 0);
 		
@@ -315,7 +315,7 @@ public class MainShopUIManager : MonoBehaviour
 	public void DrawListItems(bool snapOpenListItems, bool redraw)
 	{
 		float yValue = 0;
-		Vector3[] v = new Vector3[4];
+		Vector3[] corners = new Vector3[4];
 
 		//cache these instances so we don't have to loop through the entire dictionary all the time
 		if (redraw)
@@ -351,25 +351,25 @@ public class MainShopUIManager : MonoBehaviour
 			UITools.MoveTo(lim.gameObject, new Vector2(0, yValue));
 			yValue -= lim.currentHeight;
 			
-			lim.rectTransform.GetWorldCorners(v);
+			lim.rectTransform.GetWorldCorners(corners);
 			
-			// GetWorldCorners fills v[0] with the bottom-left corner and v[1] with the top-left.
-			Vector3 screenPos = Camera.main.WorldToScreenPoint(v[0]); //corner of item
-			Vector3 screenPos2 = Camera.main.WorldToScreenPoint(v[1]); //other corner of item
+			// GetWorldCorners fills corners[0] with the bottom-left corner and corners[1] with the top-left.
+			Vector3 bottomScreenPos = Camera.main.WorldToScreenPoint(corners[0]); //corner of item
+			Vector3 topScreenPos = Camera.main.WorldToScreenPoint(corners[1]); //other corner of item
 			
 			//the list item may appear slightly off screen (because it's taller than the screen itself, which would contain the scroll bounds), make the list always snap to the ~visible edge of the list item
 			if (lim.open && snapOpenListItems)
 			{
 				// Both checks use positions read before any shift. If the top is pulled down and
 				// the bottom is also below 0, the second shift moves the panel back up.
-				if (screenPos2.y > _scrollAreaPixelHeight)
+				if (topScreenPos.y > _scrollAreaPixelHeight)
 				{
-					float diff = screenPos2.y - _scrollAreaPixelHeight;
+					float diff = topScreenPos.y - _scrollAreaPixelHeight;
 					UITools.Shift(panelListItemMutations, 0, -diff);
 				}
-				if (screenPos.y < 0)
+				if (bottomScreenPos.y < 0)
 				{
-					UITools.Shift(panelListItemMutations, 0, -screenPos.y);
+					UITools.Shift(panelListItemMutations, 0, -bottomScreenPos.y);
 				}
 			}
 		}

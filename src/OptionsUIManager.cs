@@ -22,7 +22,7 @@ public class OptionsUIManager : MonoBehaviour {
 		
 		btnSettings.onClick += ClickSettings;
 
-		SettingsUIManager.onClickGiveUp += HandleClick_Settings_Quit;
+		SettingsUIManager.onClickGiveUp += HandleClick_Settings_GiveUp;
 		LoadingDoorsUIManager.onLoad_NewGame += HandleLoad_NewGame;
 		WaveManager.onWaveStart += HandleEvent_WaveStart;
 		WaveManager.onLastEnemyKilled += HandleEvent_Wave_LastEnemyKilled;
@@ -34,7 +34,7 @@ public class OptionsUIManager : MonoBehaviour {
 
 	private void OnDestroy()
 	{
-		SettingsUIManager.onClickGiveUp -= HandleClick_Settings_Quit;
+		SettingsUIManager.onClickGiveUp -= HandleClick_Settings_GiveUp;
 		LoadingDoorsUIManager.onLoad_NewGame -= HandleLoad_NewGame;
 		WaveManager.onWaveStart -= HandleEvent_WaveStart;
 		WaveManager.onLastEnemyKilled -= HandleEvent_Wave_LastEnemyKilled;
@@ -63,7 +63,7 @@ public class OptionsUIManager : MonoBehaviour {
 		Close();
 	}
 
-	private void HandleClick_Settings_Quit()
+	private void HandleClick_Settings_GiveUp()
 	{
 		Close();
 	}

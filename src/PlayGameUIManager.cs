@@ -123,12 +123,12 @@ public class PlayGameUIManager : MonoBehaviour
 		imageBeastHead.sprite = spriteBeastHead;
 
 		btnNormal.interactable      =	beastData.isUnlocked;
-		// Normal needs only an unlocked creature. Hard needs difficultyComplete, cast to int, to
-		// be at least 0. Insane and Survival need at least 10. The debug flag skips the completion
+		// Normal needs only an unlocked creature. Hard needs difficultyComplete to be at least
+		// Normal. Insane and Survival need at least Hard. The debug flag skips the completion
 		// check but never the unlock check.
-		btnHard.interactable        =	beastData.isUnlocked && ((int)beastData.difficultyComplete >= 0 || EpicDebug.Unlock_All_Difficulties);
-		btnInsane.interactable      =	beastData.isUnlocked && ((int)beastData.difficultyComplete >= 10 || EpicDebug.Unlock_All_Difficulties);
-		btnSurvival.interactable    =	beastData.isUnlocked && ((int)beastData.difficultyComplete >= 10 || EpicDebug.Unlock_All_Difficulties);
+		btnHard.interactable        =	beastData.isUnlocked && (beastData.difficultyComplete >= Constants.Difficulty.Normal || EpicDebug.Unlock_All_Difficulties);
+		btnInsane.interactable      =	beastData.isUnlocked && (beastData.difficultyComplete >= Constants.Difficulty.Hard || EpicDebug.Unlock_All_Difficulties);
+		btnSurvival.interactable    =	beastData.isUnlocked && (beastData.difficultyComplete >= Constants.Difficulty.Hard || EpicDebug.Unlock_All_Difficulties);
 
 	}
 
@@ -183,7 +183,7 @@ public class PlayGameUIManager : MonoBehaviour
 
 	private void SetNormalDown()
 	{
-		textNormalScrap.text = "<color=" + Down_Color + ">" + string.Format(1.ToString(), string.Empty) + "x<sprite=2 color=" + Down_Color + "></color>"; 
+		textNormalScrap.text = "<color=" + Down_Color + ">" + 1 + "x<sprite=2 color=" + Down_Color + "></color>"; 
 	}
 
 	private void HandlePressedState_Hard(EpicButton btn)

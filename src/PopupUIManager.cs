@@ -163,7 +163,7 @@ public class PopupUIManager : MonoBehaviour
 		PopupParams popupParams = new PopupParams();
 		popupParams.popupType = PopupParams.PopupType.LargeScrap;
 		popupParams.msg = scrapString;
-		popupParams.worldPosition = enemyPosition + Scrap_Offset;;
+		popupParams.worldPosition = enemyPosition + Scrap_Offset;
 		popupParams.percentOfScreenWidth = 0.2f;
 		popupParams.percentOfScreenHeight = 0.06f;
 		popupParams.durationSeconds = 1.1f;
@@ -253,17 +253,17 @@ public class PopupUIManager : MonoBehaviour
 		CreatePopup(popupParams);
 
 		// scrap string
-		PopupParams popupParams2 = new PopupParams();
-		popupParams2.msg = EpicUtils.addCommas(scoreBonus) + " Scrap";
-		popupParams2.popupType = PopupParams.PopupType.ScrapBonus;
-		popupParams2.worldPosition = GameManager.instance.activeBeastObject.transform.position + Rampage_Scrap_Offset;
-		popupParams2.percentOfScreenWidth = 0.85f;
-		popupParams2.percentOfScreenHeight = 0.035f;
-		popupParams2.durationSeconds = 1.5f;
-		popupParams2.fadeOut = true;
-		popupParams2.fadeOutDuration = 0.3f;		
+		PopupParams scrapBonusParams = new PopupParams();
+		scrapBonusParams.msg = EpicUtils.addCommas(scoreBonus) + " Scrap";
+		scrapBonusParams.popupType = PopupParams.PopupType.ScrapBonus;
+		scrapBonusParams.worldPosition = GameManager.instance.activeBeastObject.transform.position + Rampage_Scrap_Offset;
+		scrapBonusParams.percentOfScreenWidth = 0.85f;
+		scrapBonusParams.percentOfScreenHeight = 0.035f;
+		scrapBonusParams.durationSeconds = 1.5f;
+		scrapBonusParams.fadeOut = true;
+		scrapBonusParams.fadeOutDuration = 0.3f;		
 		
-		CreatePopup(popupParams2);
+		CreatePopup(scrapBonusParams);
 	}
 
 	public void CreateCountdownPopup(int number, float durationSeconds)

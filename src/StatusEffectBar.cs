@@ -82,11 +82,11 @@ public class StatusEffectBar : MonoBehaviour
             stepLeft = -stepOver * Mathf.FloorToInt(totalIcons / 2f);
         }
 
-        var u = 0;
+        var iconIndex = 0;
         foreach (var status in _enemy.currentStatusEffects)
         {
             var icon = StatusEffectManager.instance.GetIconById(status);
-            // Skipped icons do not advance u and are not counted above, so the row closes up centered.
+            // Skipped icons do not advance iconIndex and are not counted above, so the row closes up centered.
             if (icon == null)
             {
                 continue;
@@ -98,9 +98,9 @@ public class StatusEffectBar : MonoBehaviour
             iconObj.transform.SetParent(gameObject.transform);
             iconObj.transform.localScale = Vector3.one;
 
-            iconObj.transform.localPosition = new Vector3(stepLeft + u * stepOver, 0, 0);
+            iconObj.transform.localPosition = new Vector3(stepLeft + iconIndex * stepOver, 0, 0);
 
-            ++u;
+            ++iconIndex;
         }
     }
 
