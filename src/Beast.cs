@@ -38,7 +38,6 @@ public abstract class Beast : MonoBehaviour {
 
 	public const float Base_Critical_Power = 2f;
 	public const float Base_Critical_Chance = 0f;
-	public const float Attack_Delay = 0.06f;
 
 	/// <summary>
 	/// A rampage pays this much per kill, before the rampage-scrap mutations and the difficulty

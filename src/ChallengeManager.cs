@@ -12,7 +12,6 @@ public class ChallengeManager : MonoBehaviour
 
     private const int Ranks_Per_Title = 5;
 
-    private const int Beginner_Challenge_Count = 10;
     private const int Percent_Chance_For_Hard_Challenge = 35;
     private const int Percent_Chance_For_Insane_Challenge = 15;
 
